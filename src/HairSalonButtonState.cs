@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HairSalonButtonState : DressButtonState
+{
+    protected override void UpdateLockState()
+    {
+        base.UpdateLockState();
+    }
+}

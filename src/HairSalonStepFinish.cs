@@ -1,0 +1,10 @@
+using UnityEngine;
+using strange.extensions.signal.impl;
+
+/// <summary>
+/// Announces that the given step has finished.
+/// </summary>
+public class HairSalonStepFinish : Signal<HairSalonStepType>
+{
+    
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the transform a tip is shown at.
+/// </summary>
+public class MakeupUITip : MonoBehaviour {
+    public Transform tipTrans;
+}
