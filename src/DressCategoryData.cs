@@ -5,6 +5,24 @@ using TabTale.Zenmenia;
 public static class DressCategoryTypeExtensions
 {
     /// <summary>
+    /// Name used in keys and resource paths, the same text as CCEnum.Get (the lower-case member
+    /// name), e.g. DressType.Girl gives "girl".
+    /// </summary>
+    public static string Get(this DressType scene)
+    {
+        return CCEnum.Get(scene);
+    }
+
+    /// <summary>
+    /// Name used in keys and resource paths, the same text as CCEnum.Get (the lower-case member
+    /// name), e.g. DressCategory.HairBack gives "hairback".
+    /// </summary>
+    public static string Get(this DressCategory category)
+    {
+        return CCEnum.Get(category);
+    }
+
+    /// <summary>
     /// Body has one colour, and every other category has 4, regardless of scene.
     /// </summary>
     public static int GetColorCount(this DressType scene, DressCategory category)

@@ -20,7 +20,7 @@ public class MapMoveTool : GameView
     Transform m_NailGuidePos;
     bool m_MoveEnable = true;
     [Inject]
-    public Zenmenia.DragGestureSignal dragGestureSignal { get; set; }
+    public TabTale.Zenmenia.DragGestureSignal dragGestureSignal { get; set; }
 
     public void SetMoveEnable(bool enable)
     {

@@ -9,6 +9,15 @@ public static class MorphTypeExtensions
     /// </summary>
     static Dictionary<FaceMorphType, int> mRecord = new Dictionary<FaceMorphType, int>();
 
+    /// <summary>
+    /// Name used in keys and resource paths, the same text as CCEnum.Get (the lower-case member
+    /// name), so b_Face gives "b_face".
+    /// </summary>
+    public static string Get(this FaceMorphType pType)
+    {
+        return CCEnum.Get(pType);
+    }
+
     public static int GetItemCount(this FaceMorphType pType)
     {
         if (pType == FaceMorphType.EyeBrow || pType == FaceMorphType.EyeColor) return 12; else return 6;

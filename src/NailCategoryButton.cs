@@ -38,7 +38,7 @@ public class NailCategoryButton : CCScrollDragButton
 	{
 		m_Category = category;
 		name = category.GetName();
-		m_Icon.SetSprite(category.GetCategorySpritePath(),false);
+		m_Icon.SetSprite(category.GetCategorySpritePath(false),false);
 		m_IconSelected.SetSprite(category.GetCategorySpritePath(true),false);
 		m_IconSelected.gameObject.SetActive(false);
 		m_Bg.sprite = m_BgSprite;

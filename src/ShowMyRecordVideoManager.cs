@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Rendering;
 using LitJson;
+using TabTale;
 
 /// <summary>
 /// 小品视频管理

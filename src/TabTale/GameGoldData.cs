@@ -32,7 +32,7 @@ namespace TabTale
 
         public string ToLogString ()
         {
-			return "data_gold: "+ JsonMapper.ToJson(this, false); 
+			return "data_gold: "+ JsonMapper.ToJson(this); 
         }
 
         public IStateData Clone ()

@@ -156,6 +156,7 @@ namespace TabTale.Zenmenia
 						targetVideoData.isNew = false;
 						bool isTargetNew = targetVideoData.isNew;
 						newTagObj.SetActive (isTargetNew);
+						PartyData.Instance.playFullVideoDataSgnal.Dispatch (targetVideoData);
 				}
 		
 				/// <summary>

@@ -1,0 +1,10 @@
+/// <summary>
+/// The face areas the makeup remover clears.
+/// </summary>
+public enum MakeupClearTag
+{
+    Eye,
+    Mouth,
+    Cheek,
+    Face,
+}

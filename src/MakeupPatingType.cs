@@ -1,0 +1,8 @@
+/// <summary>
+/// Where a face painting goes.
+/// </summary>
+public enum MakeupPatingType
+{
+    Face,
+    Forehead,
+}

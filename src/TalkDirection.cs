@@ -1,0 +1,9 @@
+/// <summary>
+/// Side of the screen a talk bubble comes from.
+/// </summary>
+public enum TalkDirection
+{
+    Left = 0,
+
+    Right
+}

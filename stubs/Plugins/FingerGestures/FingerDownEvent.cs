@@ -1,0 +1,4 @@
+// Stand-in for FingerGestures' FingerDownEvent: a finger-down event (the game reads no data from it).
+public class FingerDownEvent
+{
+}

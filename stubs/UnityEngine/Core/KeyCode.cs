@@ -1,0 +1,10 @@
+// Stand-in for Unity's KeyCode (engine not available here).
+namespace UnityEngine
+{
+    /// <summary>Keyboard keys the game names (Unity's values).</summary>
+    public enum KeyCode
+    {
+        None = 0,
+        S = 115,
+    }
+}

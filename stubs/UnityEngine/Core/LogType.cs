@@ -1,0 +1,13 @@
+// Stand-in for Unity's LogType (engine not available here).
+namespace UnityEngine
+{
+    /// <summary>Kind of a log message, with Unity's values.</summary>
+    public enum LogType
+    {
+        Error = 0,
+        Assert = 1,
+        Warning = 2,
+        Log = 3,
+        Exception = 4,
+    }
+}

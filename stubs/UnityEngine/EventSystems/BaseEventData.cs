@@ -1,0 +1,14 @@
+// Stand-in for Unity's EventSystems.BaseEventData (engine not available here).
+namespace UnityEngine.EventSystems
+{
+    /// <summary>Event data that belongs to an EventSystem.</summary>
+    public class BaseEventData : AbstractEventData
+    {
+        private readonly EventSystem m_EventSystem;
+
+        public BaseEventData(EventSystem eventSystem)
+        {
+            m_EventSystem = eventSystem;
+        }
+    }
+}

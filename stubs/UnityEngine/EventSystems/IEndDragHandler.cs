@@ -1,0 +1,9 @@
+// Stand-in for Unity's EventSystems.IEndDragHandler (engine not available here).
+namespace UnityEngine.EventSystems
+{
+    /// <summary>Receives OnEndDrag when a drag ends.</summary>
+    public interface IEndDragHandler : IEventSystemHandler
+    {
+        void OnEndDrag(PointerEventData eventData);
+    }
+}

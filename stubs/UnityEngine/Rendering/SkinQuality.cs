@@ -1,0 +1,11 @@
+// Stand-in for Unity's SkinQuality (engine not available here).
+namespace UnityEngine
+{
+    public enum SkinQuality
+    {
+        Auto = 0,
+        Bone1 = 1,
+        Bone2 = 2,
+        Bone4 = 4
+    }
+}
