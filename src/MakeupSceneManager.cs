@@ -86,9 +86,12 @@ public class MakeupSceneManager : CCSceneBase
         m_ProcessFinishedSignal.RemoveListener(OnProcessFinished);
     }
 
-    protected override void Start()
+    /// <summary>
+    /// Runs once the base has the bride out, before the list may come in.
+    /// </summary>
+    protected override void PlayInit()
     {
-        base.Start();
+        base.PlayInit();
         m_CharacterControl = m_CharacterManager.MainCharacter;
         m_CharacterControl.Animation.SetAnimatorController(PlayerKey.MakeUp_Animator);
         // The veil would cover the face; PlayEnd puts it back.
@@ -347,13 +350,15 @@ public class MakeupSceneManager : CCSceneBase
         }
 
         Color blend = colorItem.BlendColor;
-        Color[] pixels = texture.GetPixels();
-        for (int i = 0; i < pixels.Length; i++)
-        {
-            pixels[i] = new Color(pixels[i].r * blend.r, pixels[i].g * blend.g, pixels[i].b * blend.b, pixels[i].a);
-        }
         Texture2D tinted = new Texture2D(texture.width, texture.height);
-        tinted.SetPixels(pixels);
+        for (int y = 0; y < texture.height; y++)
+        {
+            for (int x = 0; x < texture.width; x++)
+            {
+                Color c = texture.GetPixel(x, y);
+                tinted.SetPixel(x, y, new Color(c.r * blend.r, c.g * blend.g, c.b * blend.b, c.a));
+            }
+        }
         // The pattern keeps its own copy of the pixels.
         CocoMakeupPattern pattern = new CocoMakeupPattern(tinted, CocoMakeupPattern.FillMode.CanvasArea);
         Destroy(tinted);
