@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 using TabTale;
 
@@ -111,25 +112,26 @@ public class GameSpaNozzleItemView : GameView
     }
 
     /// <summary>
-    /// Slides the tool out, ending any drag, then calls onHidden; at once when already hidden.
+    /// Slides the tool out, ending any drag, and calls onHidden once the slide has had its time,
+    /// also when the tool was hidden already, so a new treatment never starts under the old tool.
     /// </summary>
     public void Hide(Action onHidden)
     {
         StopWork();
         m_InDrag = false;
-        if (!m_IsShown)
-        {
-            if (onHidden != null)
-                onHidden();
-            return;
-        }
         m_IsShown = false;
         LeanTween.cancel(gameObject);
-        LeanTween.moveLocal(gameObject, m_HidePos, MOVE_TIME).setEase(LeanTweenType.easeInQuad).setOnComplete(() =>
+        LeanTween.moveLocal(gameObject, m_HidePos, MOVE_TIME).setEase(LeanTweenType.easeInQuad);
+        if (onHidden != null)
         {
-            if (onHidden != null)
-                onHidden();
-        });
+            StartCoroutine(CallAfterMove(onHidden));
+        }
+    }
+
+    IEnumerator CallAfterMove(Action onMoved)
+    {
+        yield return new WaitForSeconds(MOVE_TIME);
+        onMoved();
     }
 
     void OnCategory(SpaCategory category)
@@ -147,6 +149,7 @@ public class GameSpaNozzleItemView : GameView
 
         SpaCharacterControl character = SpaData.CharacterControl;
         character.DetailPaintKit.IsEraseMode = false;
+        character.HidePimpleGuide();
         if (category == SpaCategory.Pimple)
         {
             character.MainPaintKit.SetCurrentCanvasLayer(SpaCategory.Pimple.GetPaintLayer());
