@@ -26,6 +26,13 @@ public class CCCharacterAnimation : MonoBehaviour
     /// </summary>
     public Action<CCAnimationData> m_OnFinishAnimation;
 
+    // Found while the character is active, since an inactive one's children are not searched
+    // (scenes reach the animator after hiding the character).
+    void Awake()
+    {
+        m_Animator = GetComponentInChildren<Animator>();
+    }
+
     public Animator animator
     {
         get

@@ -1,3 +1,4 @@
+using System;
 using strange.extensions.command.impl;
 using TabTale;
 
@@ -16,6 +17,9 @@ public class GameShowRateUsCommand : Command
     public IModalityManager modalityManager { get; set; }
 
     [Inject]
+    public RateUsStateModel rateUsStateModel { get; set; }
+
+    [Inject]
     public GameCloseRateUsSignal closeRateUsSignal { get; set; }
 
     public override void Execute()
@@ -26,6 +30,8 @@ public class GameShowRateUsCommand : Command
         if (rateUsService.ShouldShowRateUs())
         {
             modalityManager.Add(new AppModalHandle(PlayerKey.RateUsPopup, IModalMaskType.NonMasked), true, false);
+            // The service's cool-down runs from here.
+            rateUsStateModel.LastDisplayed = DateTime.Now;
         }
         else
         {

@@ -50,51 +50,23 @@ public class RecordVideoData
     }
 
     /// <summary>
-    /// Another player's performance made up at random: random couple and crew, one random item
-    /// for each stage category, 4 to 8 moves and a few effects inside the recording window, with
-    /// likes and a save time as a saved video has them.
+    /// Another player's performance made up at random, with what the ranking shows of the video.
     /// </summary>
     public static RecordVideoData CreateRandomVideoData()
     {
+        RecordVideoData data = CreateRandomRankData();
+        data.AddRandomPerformance();
+        return data;
+    }
+
+    /// <summary>
+    /// What the ranking shows of another player's video (name, avatar, likes and a save time as a
+    /// saved video has them), without the performance: that is made up by AddRandomPerformance
+    /// when the video is first played, so the ranking's entries stay small in the records.
+    /// </summary>
+    public static RecordVideoData CreateRandomRankData()
+    {
         RecordVideoData data = new RecordVideoData();
-
-        CCCharacterSaveData girlData = CCCharacterSaveData.CreateRandomSaveData(GameCharacterID.Girl);
-        data.girlCharacterData = girlData.GetJsonData().ToJson();
-        data.boyCharacterData = CCCharacterSaveData.CreateRandomSaveData(GameCharacterID.Boy).GetJsonData().ToJson();
-        // The crew girls never share the bride's hair, as in the party scene.
-        int crewCount = PartyData.Instance.crewsPosData.Count;
-        for (int i = 0; i < crewCount; i++)
-        {
-            data.crewCharacterData.Add(CCCharacterSaveData.CreateRandomSaveData(GameCharacterID.Boy).GetJsonData().ToJson());
-            data.crewCharacterData.Add(CCCharacterSaveData.CreateRandomSaveData(GameCharacterID.Girl, girlData.GetHairFrontIndex(), girlData.GetHairBackIncex()).GetJsonData().ToJson());
-        }
-
-        // Same order as the stage dictionary of PartyLyoutControl.
-        PartyCategory[] stageCategories = { PartyCategory.Floor, PartyCategory.Bg, PartyCategory.Audio, PartyCategory.Light, PartyCategory.Music };
-        foreach (PartyCategory category in stageCategories)
-        {
-            data.sceneModels.Add(category.GetItemScenePrefabsName(UnityEngine.Random.Range(1, category.GetCount() + 1)));
-        }
-
-        // Blend indices 0 to 22, as the design step offers them.
-        int moveCount = UnityEngine.Random.Range(4, PartyData.DanceListCount + 1);
-        for (int i = 0; i < moveCount; i++)
-        {
-            data.animOrderIndex.Add(UnityEngine.Random.Range(0, 23));
-        }
-
-        // The recording window is 55 ticks per move minus 100, as in the party scene.
-        int maxTick = 55 * moveCount - 100;
-        PartyCategory[] effectCategories = { PartyCategory.BodyEffect, PartyCategory.SceneEffect, PartyCategory.SceneLight, PartyCategory.Interactive };
-        int effectCount = UnityEngine.Random.Range(2, 6);
-        for (int i = 0; i < effectCount; i++)
-        {
-            PartyCategory category = effectCategories[UnityEngine.Random.Range(0, effectCategories.Length)];
-            int tick = UnityEngine.Random.Range(1, maxTick);
-            int index = UnityEngine.Random.Range(1, category.GetCount() + 1);
-            data.danceEffectData.Add(tick.ToString() + "," + ((int)category).ToString() + "," + index.ToString());
-        }
-
         data.showName = PartyData.Instance.GetRandomPlayerName();
         data.avatarImage = string.Format("rank_avatar/avatar_{0:D3}", UnityEngine.Random.Range(1, AvatarCount + 1));
         data.showTimesIndex = UnityEngine.Random.Range(1, 30);
@@ -106,6 +78,58 @@ public class RecordVideoData
         data.isMy = false;
         data.isNew = true;
         return data;
+    }
+
+    /// <summary>
+    /// True once the couple is recorded; a made-up ranking entry has no performance until played.
+    /// </summary>
+    public bool HasPerformance()
+    {
+        return !string.IsNullOrEmpty(girlCharacterData);
+    }
+
+    /// <summary>
+    /// A performance made up at random: random couple and crew, one random item for each stage
+    /// category, 4 to 8 moves and a few effects inside the recording window.
+    /// </summary>
+    public void AddRandomPerformance()
+    {
+        CCCharacterSaveData girlData = CCCharacterSaveData.CreateRandomSaveData(GameCharacterID.Girl);
+        girlCharacterData = girlData.GetJsonData().ToJson();
+        boyCharacterData = CCCharacterSaveData.CreateRandomSaveData(GameCharacterID.Boy).GetJsonData().ToJson();
+        // The crew girls never share the bride's hair, as in the party scene.
+        int crewCount = PartyData.Instance.crewsPosData.Count;
+        for (int i = 0; i < crewCount; i++)
+        {
+            crewCharacterData.Add(CCCharacterSaveData.CreateRandomSaveData(GameCharacterID.Boy).GetJsonData().ToJson());
+            crewCharacterData.Add(CCCharacterSaveData.CreateRandomSaveData(GameCharacterID.Girl, girlData.GetHairFrontIndex(), girlData.GetHairBackIncex()).GetJsonData().ToJson());
+        }
+
+        // Same order as the stage dictionary of PartyLyoutControl.
+        PartyCategory[] stageCategories = { PartyCategory.Floor, PartyCategory.Bg, PartyCategory.Audio, PartyCategory.Light, PartyCategory.Music };
+        foreach (PartyCategory category in stageCategories)
+        {
+            sceneModels.Add(category.GetItemScenePrefabsName(UnityEngine.Random.Range(1, category.GetCount() + 1)));
+        }
+
+        // Blend indices 0 to 22, as the design step offers them.
+        int moveCount = UnityEngine.Random.Range(4, PartyData.DanceListCount + 1);
+        for (int i = 0; i < moveCount; i++)
+        {
+            animOrderIndex.Add(UnityEngine.Random.Range(0, 23));
+        }
+
+        // The recording window is 55 ticks per move minus 100, as in the party scene.
+        int maxTick = 55 * moveCount - 100;
+        PartyCategory[] effectCategories = { PartyCategory.BodyEffect, PartyCategory.SceneEffect, PartyCategory.SceneLight, PartyCategory.Interactive };
+        int effectCount = UnityEngine.Random.Range(2, 6);
+        for (int i = 0; i < effectCount; i++)
+        {
+            PartyCategory category = effectCategories[UnityEngine.Random.Range(0, effectCategories.Length)];
+            int tick = UnityEngine.Random.Range(1, maxTick);
+            int index = UnityEngine.Random.Range(1, category.GetCount() + 1);
+            danceEffectData.Add(tick.ToString() + "," + ((int)category).ToString() + "," + index.ToString());
+        }
     }
 
     public void DebugDatas()

@@ -38,10 +38,15 @@ public class SaveImageCommand : Command
         {
             string folder = Path.Combine(Application.persistentDataPath, PicturesFolder);
             Directory.CreateDirectory(folder);
-            // e.g. "shot_20240101120000000.png" is kept as "shot_20240101120000000_<now>.png".
-            string name = Path.GetFileNameWithoutExtension(imagePath) + "_" + CCTool.GetTime() + Path.GetExtension(imagePath);
-            string target = Path.Combine(folder, name);
-            File.Copy(imagePath, target, true);
+            // e.g. "shot_20240101120000000.png" is kept as "shot_20240101120000000_<now>.png";
+            // a second save within the same millisecond gets "_1" and so on.
+            string name = Path.GetFileNameWithoutExtension(imagePath) + "_" + CCTool.GetTime();
+            string target = Path.Combine(folder, name + Path.GetExtension(imagePath));
+            for (int i = 1; File.Exists(target); i++)
+            {
+                target = Path.Combine(folder, name + "_" + i + Path.GetExtension(imagePath));
+            }
+            File.Copy(imagePath, target);
             Debug.Log("SaveImageCommand: picture saved to " + target);
             return true;
         }

@@ -166,6 +166,12 @@ public class StoreData : GameView
 
         lDataNoAdsb.noAdsIap = true;
         m_ConfigData.Add(GameProductID.NoAds_b, lDataNoAdsb);
+
+        foreach (StoreConfigData data in m_ConfigData.Values)
+        {
+            m_IAPConfigModel.AddRow(data.GetDBIAPData());
+            m_ItemConfigModel.AddRow(data.GetDBItemData());
+        }
     }
 
     /// <summary>

@@ -7,7 +7,7 @@ using UnityEngine;
 /// Lazy singleton holding every dance video: the ranking's videos of other players, the player's
 /// own videos and the last one. They are kept as JSON in the game record, read once on first
 /// access and written back by SaveNewVideosData. The first time, the ranking is filled with 99
-/// made-up players.
+/// made-up players, whose performances are made up only when their videos are played.
 /// </summary>
 public class VideoData
 {
@@ -32,6 +32,7 @@ public class VideoData
     private VideoData()
     {
         Load();
+        PartyData.Instance.playRecordVideoByVideoDataSignal.AddListener(OnPlayVideo);
     }
 
     public static VideoData Instance
@@ -106,10 +107,20 @@ public class VideoData
         rank.Clear();
         for (int i = 0; i < RankVideoCount; i++)
         {
-            RecordVideoData data = RecordVideoData.CreateRandomVideoData();
+            RecordVideoData data = RecordVideoData.CreateRandomRankData();
             float place = (float)(RankVideoCount - 1 - i) / (RankVideoCount - 1);
             data.fansNum = RankMinFans + (int)(RankTopFans * place * place * place * Random.Range(0.95f, 1.05f) + 0.5f);
             rank.Add(data);
+        }
+    }
+
+    // A made-up player's video gets its performance when first played, before the replay (which
+    // builds the stage a few frames later) reads it; it is kept and saved with the video from then.
+    private void OnPlayVideo(RecordVideoData data)
+    {
+        if (!data.HasPerformance())
+        {
+            data.AddRandomPerformance();
         }
     }
 

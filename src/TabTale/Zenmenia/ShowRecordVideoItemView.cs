@@ -69,7 +69,7 @@ namespace TabTale.Zenmenia
 				/// <summary>
 				/// 初始化UI相关数据(目标数据共享)
 				/// </summary>
-				private void InitUI (RecordVideoData videoData)
+				public void InitUI (RecordVideoData videoData)
 				{
 						// 保存视频数据
 						this.targetVideoData = videoData;
@@ -112,7 +112,7 @@ namespace TabTale.Zenmenia
 				
 						string pTexturePath = string.Empty;
 						string pHeaderPath = Application.platform == RuntimePlatform.IPhonePlayer ? "file://" : "file://";
-						pTexturePath = pHeaderPath + previewTexturePath;
+						pTexturePath = pHeaderPath + Application.persistentDataPath + "/" + previewTexturePath;
 		
 						Texture2D pPreViewTexture = null;
 						//走本地加载
@@ -164,6 +164,8 @@ namespace TabTale.Zenmenia
 				/// </summary>
 				public void DeleteTargetVideo ()
 				{
+						VideoData.Instance.AllVideosData.myDanceVideoData.Remove (targetVideoData);
+						VideoData.Instance.SaveNewVideosData ();
 						// 删除场景
 						GameObject.Destroy (this.gameObject);
 				}		

@@ -40,7 +40,7 @@ public class RateUsStateModel : StateModel<RateUsStateData>
 
     /// <summary>
     /// When the prompt was last shown; DateTime.MinValue when it never was. The framework's own
-    /// rate-us dialog, which would record it, is not part of this build (the game shows its own).
+    /// rate-us dialog is not part of this build: the game records it when it opens its own.
     /// </summary>
     public DateTime LastDisplayed
     {
@@ -53,6 +53,11 @@ public class RateUsStateModel : StateModel<RateUsStateData>
                 return value;
             }
             return DateTime.MinValue;
+        }
+        set
+        {
+            _data.m_LastDisplayed = value.ToString("o", CultureInfo.InvariantCulture);
+            Save();
         }
     }
 }

@@ -13,6 +13,7 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Component> m_Components = new List<Component>();
         [NonSerialized] internal bool m_ActiveSelf = true;
         [NonSerialized] internal bool m_DontDestroyOnLoad;
+        [NonSerialized] internal bool m_Activating;
         [NonSerialized] private string m_Tag = "Untagged";
         [NonSerialized] private int m_Layer;
 
@@ -84,6 +85,12 @@ namespace UnityEngine
         {
             if (m_ActiveSelf == value || m_Destroyed)
             {
+                return;
+            }
+            // As in Unity, an object's own Awake/OnEnable/OnDisable cannot toggle it again.
+            if (m_Activating)
+            {
+                Debug.LogError("GameObject is already being activated or deactivated.");
                 return;
             }
             bool before = activeInHierarchy;

@@ -190,6 +190,8 @@ namespace UnityEngine
             CollectActiveSubtree(go, objects);
             foreach (GameObject g in objects)
             {
+                // While its own callbacks run, the object cannot be toggled again (see SetActive).
+                g.m_Activating = !destroying;
                 foreach (Component c in g.m_Components.ToArray())
                 {
                     MonoBehaviour mb = c as MonoBehaviour;
@@ -211,6 +213,7 @@ namespace UnityEngine
                         mb.BecameInactive();
                     }
                 }
+                g.m_Activating = false;
             }
         }
 

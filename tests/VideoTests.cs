@@ -1,0 +1,174 @@
+using System;
+using System.Linq;
+using TabTale;
+using TabTale.Zenmenia;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class VideoTests : GameTest
+{
+    private RankPopControl m_Rank;
+
+    public VideoTests()
+    {
+        DanceKit.FreshData();
+    }
+
+    private void ShowRanking()
+    {
+        GameObject root = new GameObject("Rank");
+        root.SetActive(false);
+        m_Rank = root.AddComponent<RankPopControl>();
+        DanceKit.Parts(m_Rank, root, "m_ScrollRect", "m_Particle", "m_StartPosTrans", "m_ScaleRoot", "m_ScaleMask", "m_Mask");
+        DanceKit.Set(m_Rank, "m_CloseButton", DanceKit.Button<CCButton>(root, GameButtonID.Popup_Close));
+        GameObject scroll = root.transform.Find("m_ScrollRect").gameObject;
+        scroll.AddComponent<ScrollRect>();
+        GridLayoutGroup grid = DanceKit.Child<GridLayoutGroup>(scroll, "Grid");
+        grid.cellSize = new Vector2(600, 80);
+        DanceKit.Set(m_Rank, "m_ItemGrid", grid);
+        GameObject holder = DanceKit.Child(null, "Rows");
+        holder.SetActive(false);
+        RankItemButton row = DanceKit.Button<RankItemButton>(holder, GameButtonID.None);
+        DanceKit.Parts(row, row.gameObject, "m_HeadIcon", "m_NameText", "m_Score", "m_NewIcon");
+        foreach (GameButtonID id in new[] { GameButtonID.Rank_Morph_Enter, GameButtonID.Morph_Name, GameButtonID.Rank_Video })
+        {
+            DanceKit.Button<CCButton>(row.gameObject, id);
+        }
+        RankNumber number = DanceKit.Child<RankNumber>(row.gameObject, "Number");
+        DanceKit.Parts(number, number.gameObject, "m_Number_01", "m_Number_02", "m_Number_03");
+        for (int i = 1; i <= 100; i++)
+        {
+            RankItemButton copy = UnityEngine.Object.Instantiate(row);
+            copy.Index = i;
+            copy.transform.SetParent(grid.transform);
+        }
+        root.SetActive(true);
+        Frames(1);
+        m_Rank.Show();
+        Frames(60);
+    }
+
+    private RankItemButton Row(Func<RankItemButton, bool> which)
+    {
+        return m_Rank.GetComponentsInChildren<RankItemButton>().Single(which);
+    }
+
+    private static string Shown(Component row, string part)
+    {
+        return row.transform.Find(part).GetComponent<Text>().text;
+    }
+
+    private static CCButton Part(Component row, GameButtonID id)
+    {
+        return row.transform.Find(id.ToString()).GetComponent<CCButton>();
+    }
+
+    [Theory]
+    [InlineData(100, 0)]
+    [InlineData(1000, 5)]
+    [InlineData(5000, 105)]
+    [InlineData(25000, 1105)]
+    public void RankingPlacesThePlayerAmongTheVideosByFansKeepsTheChangeAndGivesLeagueFans(int fans, int leagueFans)
+    {
+        new RankTableData();
+        Assert.Equal(99, Get<GameRecordStateModel>().GetInt("rank_last_index"));
+        GameData.Instance.CharacterFans = fans;
+        ShowRanking();
+
+        int total = fans + leagueFans;
+        int place = VideoData.Instance.AllVideosData.rankVideoData.Count(v => v.fansNum >= total);
+        RankItemButton player = Row(r => Shown(r, "m_NameText") == GameData.DefaultCharacterName);
+        Assert.Equal(total, GameData.Instance.CharacterFans);
+        Assert.Equal(place + 1, player.Index);
+        Assert.Equal(total.ToString(), Shown(player, "m_Score"));
+        Assert.Equal(place, Get<GameRecordStateModel>().GetInt("rank_last_index"));
+    }
+
+    [Fact]
+    public void BrideIsRenamedFromHerRankingRow()
+    {
+        FacemorphNameControl popup = DanceKit.Prefab("FaceMorphNamePop").AddComponent<FacemorphNameControl>();
+        DanceKit.Parts(popup, popup.gameObject, "m_TextName");
+        DanceKit.Button<CCButton>(popup.gameObject, GameButtonID.Popup_Sure);
+        ShowRanking();
+
+        RankItemButton player = Row(r => Shown(r, "m_NameText") == GameData.DefaultCharacterName);
+        DanceKit.Click(Part(player, GameButtonID.Morph_Name));
+        Frames(30);
+        popup = UnityEngine.Object.FindObjectOfType<FacemorphNameControl>();
+        popup.GetComponentInChildren<InputField>().text = "Lily Rose";
+        DanceKit.Click(Part(popup, GameButtonID.Popup_Sure));
+        Frames(30);
+
+        Assert.Equal("Lily Rose", Get<GameRecordStateModel>().GetString(PlayerKey.CharacterName));
+        Assert.Equal("Lily Rose", Shown(player, "m_NameText"));
+    }
+
+    [Fact]
+    public void DanceFromTheRankingIsWatchedAndVotedOn()
+    {
+        ShowRecordVideoManager video = DanceKit.VideoPlayer();
+        ShowRanking();
+        RecordVideoData top = VideoData.Instance.AllVideosData.rankVideoData[0];
+
+        DanceKit.Click(Part(Row(r => r.Index == 1), GameButtonID.Rank_Video));
+        Frames(10);
+        Assert.True(PartyData.Instance.isPlayingRecord);
+        Assert.Equal(8, GameObject.Find("environmentParent_New").GetComponentsInChildren<CCCharacterControl>().Length);
+        Assert.EndsWith(top.showName, video.randomNameTxt.text);
+        DanceKit.Click(video.votingStars[1].GetComponent<CCButton>());
+        DanceKit.Seconds(20);
+
+        Assert.Equal(new[] { true, true, false }, video.votingStars.Select(s => s.transform.GetChild(0).localScale == Vector3.one));
+        Assert.False(PartyData.Instance.isPlayingRecord);
+        Assert.Null(GameObject.Find("environmentParent_New"));
+        Assert.True(Get<GameRecordStateModel>().GetBool("GUIDE_KEY"));
+        DanceKit.FreshData();
+        RecordVideoData kept = VideoData.Instance.AllVideosData.rankVideoData[0];
+        Assert.False(kept.isNew);
+        Assert.True(kept.HasPerformance());
+        Assert.Equal(top.animOrderIndex, kept.animOrderIndex);
+    }
+
+    [Fact]
+    public void MyVideoIsShownPlayedAndDeletedFromItsListItem()
+    {
+        RecordVideoData mine = RecordVideoData.CreateRandomVideoData();
+        mine.isMy = true;
+        mine.timeBaseFactor = 60;
+        mine.saveTime = DateTime.Now.AddHours(-16).ToString();
+        mine.preViewTexturePath = "videoImage_1";
+        CCLoad.SaveTextureToPersistentDataPath(new Texture2D(64, 48), mine.preViewTexturePath);
+        VideoData.Instance.AllVideosData.myDanceVideoData.Add(mine);
+        VideoData.Instance.SaveNewVideosData();
+        DanceKit.VideoPlayer();
+        ShowMyRecordVideoManager player = DanceKit.Asleep<ShowMyRecordVideoManager>(null, "MyVideos");
+        DanceKit.Parts(player, player.gameObject, "hideTargetParent", "transitionParent", "videoUIPanel");
+        DanceKit.Set(player, "backButton", DanceKit.Button<CCButton>(player.gameObject, GameButtonID.Popup_Close));
+        DanceKit.Set(player, "pauseButton", DanceKit.Button<CCButton>(player.gameObject, GameButtonID.None));
+        DanceKit.Set(player, "pauseButtonSprite", new Sprite[2]);
+        ShowRecordVideoItemView item = DanceKit.Child<ShowRecordVideoItemView>(player.hideTargetParent, "Item");
+        DanceKit.Parts(item, item.gameObject, "targetPreviwImage", "titleContentText", "fansNumText", "newTagObj");
+        player.gameObject.SetActive(true);
+
+        item.InitUI(mine);
+        Frames(2);
+        Assert.Equal(64, item.targetPreviwImage.texture.width);
+        Assert.Equal((mine.likesNum + 121).ToString(), item.fansNumText.text);
+        item.PlayTargetVideo();
+        Frames(80);
+        Assert.True(PartyData.Instance.isPlayingRecord);
+        Assert.False(player.hideTargetParent.activeSelf);
+        Assert.Equal(8, GameObject.Find("environmentParent_New").GetComponentsInChildren<CCCharacterControl>().Length);
+        DanceKit.Seconds(50);
+        Assert.False(PartyData.Instance.isPlayingRecord);
+        Assert.True(player.hideTargetParent.activeSelf);
+
+        item.DeleteTargetVideo();
+        Frames(1);
+        Assert.True(item == null);
+        DanceKit.FreshData();
+        Assert.Empty(VideoData.Instance.AllVideosData.myDanceVideoData);
+    }
+}
