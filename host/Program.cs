@@ -7,6 +7,7 @@ public static class Program
     {
         FirstScene.Open();
         PlayerLoopDriver.Run(600, 1f / 30f);
+        Debug.Log("Launches kept in the records: " + GameMainController.Record.GetInt(PlayerKey.UB_LuanchTimes));
         PlayerLoopDriver.SendApplicationQuit();
     }
 }

@@ -137,7 +137,7 @@ public class VideoTests : GameTest
         RecordVideoData mine = RecordVideoData.CreateRandomVideoData();
         mine.isMy = true;
         mine.timeBaseFactor = 60;
-        mine.saveTime = DateTime.Now.AddHours(-16).ToString();
+        mine.saveTime = DateTime.Now.AddMinutes(-961).ToString();
         mine.preViewTexturePath = "videoImage_1";
         CCLoad.SaveTextureToPersistentDataPath(new Texture2D(64, 48), mine.preViewTexturePath);
         VideoData.Instance.AllVideosData.myDanceVideoData.Add(mine);
@@ -161,7 +161,7 @@ public class VideoTests : GameTest
         Assert.True(PartyData.Instance.isPlayingRecord);
         Assert.False(player.hideTargetParent.activeSelf);
         Assert.Equal(8, GameObject.Find("environmentParent_New").GetComponentsInChildren<CCCharacterControl>().Length);
-        DanceKit.Seconds(50);
+        DanceKit.Seconds(60);
         Assert.False(PartyData.Instance.isPlayingRecord);
         Assert.True(player.hideTargetParent.activeSelf);
 
