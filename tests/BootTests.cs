@@ -1,44 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
 using TabTale;
 using TabTale.Zenmenia;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
-
-/// <summary>The game's log while a test listens: every line, and the exceptions apart.</summary>
-internal sealed class LogTap : IDisposable
-{
-    public readonly List<string> Lines = new List<string>();
-    public readonly List<string> Exceptions = new List<string>();
-
-    public LogTap()
-    {
-        Application.logMessageReceived += OnLog;
-    }
-
-    public int Count(string text)
-    {
-        return Lines.FindAll(line => line.Contains(text)).Count;
-    }
-
-    private void OnLog(string condition, string stackTrace, LogType type)
-    {
-        Lines.Add(condition);
-        if (type == LogType.Exception)
-        {
-            Exceptions.Add(condition + Environment.NewLine + stackTrace);
-        }
-    }
-
-    public void Dispose()
-    {
-        Application.logMessageReceived -= OnLog;
-    }
-}
 
 public class BootTests : GameTest
 {
@@ -49,20 +17,9 @@ public class BootTests : GameTest
         Assert.Equal(1, Get<GameRecordStateModel>().GetInt(PlayerKey.UB_LuanchTimes));
 
         // A second start in the same data folder reads the saved records.
-        PlayerLoopDriver.ResetWorld();
-        strange.extensions.context.impl.Context.firstContext = null;
-        FirstScene.Open();
-        Frames(2);
+        Restart();
         Assert.Equal(2, Get<GameRecordStateModel>().GetInt(PlayerKey.UB_LuanchTimes));
         Assert.Equal(2, CCBehavior.SessionNumber);
-    }
-
-    private static void Restart()
-    {
-        PlayerLoopDriver.ResetWorld();
-        strange.extensions.context.impl.Context.firstContext = null;
-        FirstScene.Open();
-        Frames(2);
     }
 
     [Fact]
@@ -160,9 +117,7 @@ public class BootTests : GameTest
         Assert.Equal(GPType.B, GameData.Instance.CurGpType);
         Assert.False(GameData.Instance.IsDefaultVersion);
 
-        Action configurationLoaded = (Action)typeof(PsdkEventSystem)
-            .GetField("onConfigurationLoaded", BindingFlags.Instance | BindingFlags.NonPublic)
-            .GetValue(PsdkEventSystem.Instance);
+        Action configurationLoaded = SceneKit.Get<Action>(PsdkEventSystem.Instance, "onConfigurationLoaded");
         Get<GameRecordStateModel>().SetData(PlayerKey.GP_Type, "A");
         configurationLoaded();
         Assert.Equal(GPType.A, GameData.Instance.CurGpType);
@@ -175,11 +130,7 @@ public class BootTests : GameTest
     [Fact]
     public void PausePopupStopsTimeUntilItCloses()
     {
-        GameObject prefab = new GameObject("PausePopup");
-        prefab.SetActive(false);
-        prefab.AddComponent<AppModalView>();
-        PausePopup popup = prefab.AddComponent<PausePopup>();
-        Resources.RegisterPrefab("PausePopup", prefab);
+        SceneKit.Prefab<AppModalView>("PausePopup").gameObject.AddComponent<PausePopup>();
         Time.timeScale = 1f;
 
         GameMainController.Instance.ShowPopup("PausePopup");
@@ -191,7 +142,6 @@ public class BootTests : GameTest
         Frames(30);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(GameMainController.Instance.isPopupShowing);
-        Resources.RegisterPrefab("PausePopup", null);
     }
 
     [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using TabTale;
 using TabTale.Publishing;
 using TabTale.Zenmenia;
 using UnityEngine;
@@ -30,59 +29,56 @@ public class EntranceTests : GameTest
         PartyData.Instance.partyGod = false;
         GameData.Instance.ClearRvRelease();
         StarData.Instance.Clear();
-        ShootKit.RegisterCharacters();
-        ShootKit.RegisterTransition();
+        SceneKit.RegisterCharacters();
+        SceneKit.Transition();
         RegisterPopups();
 
         foreach (TransportType transport in Enum.GetValues(typeof(TransportType)))
         {
             if (transport != TransportType.None)
             {
-                Clip(ShootKit.Prefab(transport.GetPrefabsName()), 10f);
+                Clip(SceneKit.Prefab(transport.GetPrefabsName()), 10f);
             }
         }
 
-        GameObject root = new GameObject("PartyEntrance");
-        root.SetActive(false);
-        PartyEntranceSceneManager scene = root.AddComponent<PartyEntranceSceneManager>();
+        PartyEntranceSceneManager scene = SceneKit.Asleep<PartyEntranceSceneManager>(null, "PartyEntrance");
+        GameObject root = scene.gameObject;
         PartyEntranceTransportControl entrance = root.AddComponent<PartyEntranceTransportControl>();
-        Camera camera = ShootKit.Child<Camera>(root, "Camera");
-        camera.gameObject.tag = "MainCamera";
-        ShootKit.Set(scene, "m_CameraEaffect", camera.gameObject.AddComponent<RapidBlurEffect>());
+        SceneKit.Set(scene, "m_CameraEaffect", SceneKit.Cameras(root).gameObject.AddComponent<RapidBlurEffect>());
 
-        GameObject vote = ShootKit.Child(root, "Vote");
+        GameObject vote = SceneKit.Child(root, "Vote");
         PartyVoteControl voteControl = vote.AddComponent<PartyVoteControl>();
-        m_VoteRoot = ShootKit.Child(vote, "Items").transform;
-        ShootKit.Set(voteControl, "m_ProgressArray", Enumerable.Range(0, 5).Select(i => ShootKit.Child<Image>(vote, "Meter" + i)).ToArray());
-        ShootKit.Set(voteControl, "m_ItemRoot", m_VoteRoot);
-        ShootKit.Set(voteControl, "m_ShowRoot", ShootKit.Child(vote, "Show"));
-        ShootKit.Set(voteControl, "m_ParticleEnd", ShootKit.Child(vote, "ParticleEnd").transform);
-        ShootKit.Set(voteControl, "m_FireAudio", ShootKit.Child<AudioSource>(vote, "Fire"));
-        ShootKit.Set(voteControl, "m_CameraShotAudio", ShootKit.Child<AudioSource>(vote, "Shot"));
+        m_VoteRoot = SceneKit.Child(vote, "Items").transform;
+        SceneKit.Set(voteControl, "m_ProgressArray", Enumerable.Range(0, 5).Select(i => SceneKit.Child<Image>(vote, "Meter" + i)).ToArray());
+        SceneKit.Set(voteControl, "m_ItemRoot", m_VoteRoot);
+        SceneKit.Set(voteControl, "m_ShowRoot", SceneKit.Child(vote, "Show"));
+        SceneKit.Set(voteControl, "m_ParticleEnd", SceneKit.Child(vote, "ParticleEnd").transform);
+        SceneKit.Set(voteControl, "m_FireAudio", SceneKit.Child<AudioSource>(vote, "Fire"));
+        SceneKit.Set(voteControl, "m_CameraShotAudio", SceneKit.Child<AudioSource>(vote, "Shot"));
 
         m_Next = ShootKit.Button<SceneNextButton>(root, GameButtonID.Scene_Next);
         m_ShootButton = ShootKit.Button<CCButton>(root, GameButtonID.Photo_Photoshot);
-        ShootKit.Set(scene, "m_ShootButton", m_ShootButton.gameObject);
-        ShootKit.Set(scene, "m_Camera_White", ShootKit.Child<RectTransform>(root, "White"));
-        ShootKit.Set(scene, "m_VoteControl", voteControl);
-        ShootKit.Set(scene, "m_NextButton", m_Next);
+        SceneKit.Set(scene, "m_ShootButton", m_ShootButton.gameObject);
+        SceneKit.Set(scene, "m_Camera_White", SceneKit.Child<RectTransform>(root, "White"));
+        SceneKit.Set(scene, "m_VoteControl", voteControl);
+        SceneKit.Set(scene, "m_NextButton", m_Next);
 
         CameraFlowerControl[] moves = new CameraFlowerControl[6];
         for (int i = 0; i < moves.Length; i++)
         {
-            GameObject move = ShootKit.Child(root, "CameraMove" + i);
+            GameObject move = SceneKit.Child(root, "CameraMove" + i);
             Clip(move, 100f);
             moves[i] = move.AddComponent<CameraFlowerControl>();
-            ShootKit.Set(moves[i], "m_MoveTrans", ShootKit.Child(move, "Move").transform);
-            ShootKit.Set(moves[i], "m_LookTrans", ShootKit.Child(move, "Look").transform);
+            SceneKit.Set(moves[i], "m_MoveTrans", SceneKit.Child(move, "Move").transform);
+            SceneKit.Set(moves[i], "m_LookTrans", SceneKit.Child(move, "Look").transform);
         }
-        ShootKit.Set(entrance, "m_CameraAnimaitons", moves);
-        ShootKit.Set(entrance, "m_VoteControl", voteControl);
-        ShootKit.Set(entrance, "m_HomeButton", ShootKit.Child(root, "Home"));
-        ShootKit.Set(entrance, "m_NextButton", m_Next);
-        ShootKit.Set(entrance, "m_Particle", ShootKit.Child<ParticleSystem>(root, "Particle"));
-        ShootKit.Set(entrance, "m_ShotParticle", ShootKit.Child<ParticleSystem>(root, "ShotParticle"));
-        ShootKit.Set(entrance, "m_FireSound", ShootKit.Child<AudioSource>(root, "FireSound"));
+        SceneKit.Set(entrance, "m_CameraAnimaitons", moves);
+        SceneKit.Set(entrance, "m_VoteControl", voteControl);
+        SceneKit.Set(entrance, "m_HomeButton", SceneKit.Child(root, "Home"));
+        SceneKit.Set(entrance, "m_NextButton", m_Next);
+        SceneKit.Set(entrance, "m_Particle", SceneKit.Child<ParticleSystem>(root, "Particle"));
+        SceneKit.Set(entrance, "m_ShotParticle", SceneKit.Child<ParticleSystem>(root, "ShotParticle"));
+        SceneKit.Set(entrance, "m_FireSound", SceneKit.Child<AudioSource>(root, "FireSound"));
         m_Root = root;
     }
 
@@ -94,7 +90,7 @@ public class EntranceTests : GameTest
 
     private static void RegisterPopups()
     {
-        GameObject select = ShootKit.Prefab("Transport_Select");
+        GameObject select = SceneKit.Prefab("Transport_Select");
         TransportSelectControl control = select.AddComponent<TransportSelectControl>();
         foreach (TransportType transport in Enum.GetValues(typeof(TransportType)))
         {
@@ -102,44 +98,41 @@ public class EntranceTests : GameTest
             {
                 TransportItemButton button = ShootKit.Button<TransportItemButton>(select, GameButtonID.None);
                 button.name = transport.ToString();
-                ShootKit.Set(button, "m_Transport", transport);
-                ShootKit.Set(button, "m_Selected", ShootKit.Child(button.gameObject, "Selected"));
+                SceneKit.Set(button, "m_Transport", transport);
+                SceneKit.Set(button, "m_Selected", SceneKit.Child(button.gameObject, "Selected"));
                 if (transport == TransportType.Car)
                 {
-                    ShootKit.Set(control, "defaultSelectButton", button);
+                    SceneKit.Set(control, "defaultSelectButton", button);
                 }
             }
         }
 
-        GameObject state = ShootKit.Prefab("transport_button_state");
-        DressButtonState stateControl = state.AddComponent<DressButtonState>();
-        ShootKit.Set(stateControl, "m_FreeObj", ShootKit.Child(state, "Free"));
-        ShootKit.Set(stateControl, "m_LockObj", ShootKit.Child(state, "Lock"));
+        SceneKit.Lock<DressButtonState>(SceneKit.Prefab("transport_button_state"));
 
-        GameObject shoot = ShootKit.Prefab("entrance_shoot");
-        ShootKit.Set(shoot.AddComponent<PartyEntranceShoot>(), "m_Picture", ShootKit.Child<Image>(shoot, "Picture"));
+        GameObject shoot = SceneKit.Prefab("entrance_shoot");
+        SceneKit.Set(shoot.AddComponent<PartyEntranceShoot>(), "m_Picture", SceneKit.Child<Image>(shoot, "Picture"));
 
-        ShootKit.Prefab("PartyEnterLimitPopup");
-        ShootKit.Prefab(PlayerKey.Store_MiniStore);
+        SceneKit.Prefab("PartyEnterLimitPopup");
+        SceneKit.Prefab(PlayerKey.Store_MiniStore);
 
         foreach (string path in new[] { "vote/PartyVoteItem_Add", "vote/PartyVoteItem_Reduce" })
         {
-            GameObject item = ShootKit.Prefab(path);
+            GameObject item = SceneKit.Prefab(path);
             item.AddComponent<Image>();
             item.AddComponent<Rigidbody>();
-            ShootKit.Set(item.AddComponent<PartyVoteItem>(), "m_IsAdd", path.EndsWith("Add"));
+            SceneKit.Set(item.AddComponent<PartyVoteItem>(), "m_IsAdd", path.EndsWith("Add"));
         }
         foreach (string path in new[] { "vote/PartyVoteItem_cool", "vote/PartyVoteItem_wow", "vote/PartyVoteItem_bad" })
         {
-            ShootKit.Prefab(path).AddComponent<PartyVoteEffect>();
+            SceneKit.Prefab<PartyVoteEffect>(path);
         }
-        ShootKit.Prefab("vote/vote_particle");
-        ShootKit.Prefab("vote/partyvote_effect");
+        SceneKit.Prefab("vote/vote_particle");
+        SceneKit.Prefab("vote/partyvote_effect");
     }
 
     private void OpenScene()
     {
-        ShootKit.Open(GameSceneID.PartyEntrance, m_Root);
+        SceneKit.Open(GameSceneID.PartyEntrance, m_Root);
         Frames(30);
     }
 
@@ -165,7 +158,7 @@ public class EntranceTests : GameTest
         }
         else
         {
-            ShootKit.Click(Transport(transport));
+            SceneKit.Click(Transport(transport));
         }
         Frames(30);
 
@@ -185,7 +178,7 @@ public class EntranceTests : GameTest
         StarData.Instance.CurStar = StarData.Instance.NeedStarCount;
         OpenScene();
 
-        ShootKit.Click(Transport(TransportType.Airplane));
+        SceneKit.Click(Transport(TransportType.Airplane));
         Frames(30);
 
         Assert.NotNull(ShootKit.Popup(PlayerKey.Store_MiniStore));
@@ -198,17 +191,17 @@ public class EntranceTests : GameTest
     {
         BuildScene();
         StarData.Instance.CurStar = StarData.Instance.NeedStarCount;
-        ((strange.extensions.context.impl.CrossContext)strange.extensions.context.impl.Context.firstContext).injectionBinder.ReBind<IRewardedAds>().ToValue(new ReadyAds());
+        InjectionBinder.ReBind<IRewardedAds>().ToValue(new ReadyAds());
         OpenScene();
         GameElementData requested = null;
         Get<RequestRewardedAdsSignal>().AddOnce(data => requested = data);
 
-        ShootKit.Click(Transport(TransportType.Gharry));
+        SceneKit.Click(Transport(TransportType.Gharry));
         Assert.NotNull(requested);
         Assert.Equal(TransportType.None, PartyEntranceData.Instance.transport);
 
         Get<RewardedAdResultSignal>().Dispatch(true, requested);
-        ShootKit.Click(Transport(TransportType.Gharry));
+        SceneKit.Click(Transport(TransportType.Gharry));
         Frames(30);
 
         Assert.Null(ShootKit.Popup(PlayerKey.Store_MiniStore));
@@ -233,7 +226,7 @@ public class EntranceTests : GameTest
             bubble.OnPointerDown(null);
             Frames(10);
         }
-        ShootKit.Click(m_Next);
+        SceneKit.Click(m_Next);
 
         Assert.Equal(score, PartyData.Instance.GetCategoryScore(PartyScoreCategory.Like));
         Assert.Empty(m_VoteRoot.GetComponentsInChildren<PartyVoteItem>());
@@ -245,10 +238,10 @@ public class EntranceTests : GameTest
         BuildScene();
         StarData.Instance.CurStar = StarData.Instance.NeedStarCount;
         OpenScene();
-        ShootKit.Click(Transport(TransportType.Horse));
+        SceneKit.Click(Transport(TransportType.Horse));
         Frames(30);
 
-        ShootKit.Click(m_ShootButton);
+        SceneKit.Click(m_ShootButton);
         Frames(10);
 
         Assert.NotNull(ShootKit.Popup("entrance_shoot").GetComponent<PartyEntranceShoot>());
@@ -272,7 +265,7 @@ public class EntranceTests : GameTest
         Get<OnPopupClosedSingnal>().Dispatch("PartyEnterLimitPopup");
         Assert.Null(ShootKit.Popup("Transport_Select"));
 
-        ShootKit.Buy(GameProductID.UltimateDance);
+        SceneKit.Buy(GameProductID.UltimateDance);
         Get<OnPopupClosedSingnal>().Dispatch("PartyEnterLimitPopup");
         Assert.NotNull(ShootKit.Popup("Transport_Select"));
     }

@@ -1,11 +1,10 @@
-using System;
 using System.Linq;
 using TabTale.Zenmenia;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class FaceMorphTests : GameTest, IDisposable
+public class FaceMorphTests : GameTest
 {
     private readonly CCScrollControl m_Categories;
     private readonly CCScrollControl m_Items;
@@ -13,48 +12,41 @@ public class FaceMorphTests : GameTest, IDisposable
     public FaceMorphTests()
     {
         GameMainController.SceneStaus = SceneStatus.Play;
-        BrideKit.Bride();
-        BrideKit.Screen();
-        BrideKit.Tab<FaceMorphCategoryButton>("FaceMorphCategoryButton");
+        SceneKit.RegisterCharacters();
+        SceneKit.Cameras(null);
+        SceneKit.Tab<FaceMorphCategoryButton>("FaceMorphCategoryButton");
         foreach (string name in new[] { "FaceMorphItemButton", "FaceMorphItemButton_brow", "FaceMorphItemButton_eyecolor" })
         {
-            GameObject item = BrideKit.Prefab(name);
+            GameObject item = SceneKit.Prefab(name);
             FaceMorphItemButton button = item.AddComponent<FaceMorphItemButton>();
-            BrideKit.Set(button, "m_button", item.AddComponent<Image>());
-            BrideKit.Set(button, "m_select", BrideKit.Child<Image>(item, "select"));
-            BrideKit.Set(button, "m_icon", BrideKit.Child<Image>(item, "icon"));
+            SceneKit.Set(button, "m_button", item.AddComponent<Image>());
+            SceneKit.Set(button, "m_select", SceneKit.Child<Image>(item, "select"));
+            SceneKit.Set(button, "m_icon", SceneKit.Child<Image>(item, "icon"));
         }
-        BrideKit.Lock<DressButtonState>(BrideKit.Prefab("dress_button_state_nomat"));
+        SceneKit.Lock<DressButtonState>(SceneKit.Prefab("dress_button_state_nomat"));
 
-        GameObject scene = new GameObject("FaceMorphScene");
-        scene.SetActive(false);
-        GameFaceMorphScene manager = scene.AddComponent<GameFaceMorphScene>();
-        BrideKit.Set(manager, "m_CharacterName", BrideKit.Child<Text>(scene, "name"));
-        BrideKit.Set(manager, "m_NextButton", BrideKit.Child<SceneNextButton>(scene, "next"));
-        CCScrollControl[] lists = BrideKit.Lists(scene.AddComponent<FaceMorphUIControl>());
+        GameFaceMorphScene manager = SceneKit.Asleep<GameFaceMorphScene>(null, "FaceMorphScene");
+        GameObject scene = manager.gameObject;
+        SceneKit.Set(manager, "m_CharacterName", SceneKit.Child<Text>(scene, "name"));
+        SceneKit.Set(manager, "m_NextButton", SceneKit.Child<SceneNextButton>(scene, "next"));
+        CCScrollControl[] lists = SceneKit.Lists(scene.AddComponent<FaceMorphUIControl>());
         m_Categories = lists[0];
         m_Items = lists[1];
         scene.SetActive(true);
         Frames(20);
     }
 
-    void IDisposable.Dispose()
-    {
-        BrideKit.Forget();
-        Dispose();
-    }
-
     private static CCCharacterBody Body => Get<CCCharacterManager>().MainCharacter.Dress.body;
 
     private void Pick(FaceMorphType type, int index)
     {
-        BrideKit.Open<FaceMorphCategoryButton>(m_Categories, b => b.m_Category == type);
-        BrideKit.Buttons<FaceMorphItemButton>(m_Items).First(b => b.index == index).OnPointerClick(null);
+        SceneKit.OpenTab<FaceMorphCategoryButton>(m_Categories, b => b.m_Category == type);
+        SceneKit.Buttons<FaceMorphItemButton>(m_Items).First(b => b.index == index).OnPointerClick(null);
     }
 
     private static Texture2D EyeColour(int index)
     {
-        return BrideKit.Asset(FaceMorphType.EyeColor.GetTexturePath(index), BrideKit.Texture(new Color(0f, 1f, 0f, 1f)));
+        return SceneKit.Paint(FaceMorphType.EyeColor.GetTexturePath(index), new Color(0f, 1f, 0f, 1f));
     }
 
     [Fact]
@@ -72,11 +64,8 @@ public class FaceMorphTests : GameTest, IDisposable
         Assert.Equal(100f, Body.m_HeadMeshRenderer.GetBlendShapeWeight(18 + 3));
         Assert.Equal(100f, Body.m_EyelashMeshRenderer.GetBlendShapeWeight(3));
 
-        PlayerLoopDriver.ResetWorld();
-        strange.extensions.context.impl.Context.firstContext = null;
-        FirstScene.Open();
-        Frames(2);
-        BrideKit.Bride();
+        Restart();
+        SceneKit.RegisterCharacters();
         green = EyeColour(4);
         Get<CCCharacterManager>().InitMainCharacter();
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using strange.extensions.context.impl;
+using strange.extensions.injector.api;
 using UnityEngine;
 
 /// <summary>
@@ -14,18 +15,30 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
+        Root = Restart();
+    }
+
+    /// <summary>Starts the game again as the host does, in the same data folder.</summary>
+    protected static GameObject Restart()
+    {
         PlayerLoopDriver.ResetWorld();
         Context.firstContext = null;
-        Root = FirstScene.Open();
-        PlayerLoopDriver.Run(2, Frame);
+        GameObject root = FirstScene.Open();
+        Frames(2);
+        return root;
     }
 
-    protected static T Get<T>()
+    public static ICrossContextInjectionBinder InjectionBinder
     {
-        return ((CrossContext)Context.firstContext).injectionBinder.GetInstance<T>();
+        get { return ((CrossContext)Context.firstContext).injectionBinder; }
     }
 
-    protected static void Frames(int count)
+    public static T Get<T>()
+    {
+        return InjectionBinder.GetInstance<T>();
+    }
+
+    public static void Frames(int count)
     {
         PlayerLoopDriver.Run(count, Frame);
     }
@@ -34,5 +47,6 @@ public abstract class GameTest : IDisposable
     {
         PlayerLoopDriver.ResetWorld();
         Context.firstContext = null;
+        SceneKit.Forget();
     }
 }

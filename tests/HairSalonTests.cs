@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using TabTale.Zenmenia;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -17,78 +16,76 @@ public class HairSalonTests : GameTest
 
     private void OpenScene()
     {
-        BeautyKit.Bride();
+        SceneKit.RegisterCharacters();
         for (int i = 1; i <= 8; i++)
         {
             foreach (DressCategory part in new[] { DressCategory.HairFront, DressCategory.HairBack })
             {
-                BeautyKit.Dress(new CCDressItemData(DressType.Girl, part, i));
-                BeautyKit.Prefab(string.Format("UI/bride/{1}/DUICON_bridge_{1}_{0:D3}_color_001", i, CCEnum.Get(part))).AddComponent<RectTransform>();
+                SceneKit.DressItem(new CCDressItemData(DressType.Girl, part, i));
+                SceneKit.Prefab<RectTransform>(string.Format("UI/bride/{1}/DUICON_bridge_{1}_{0:D3}_color_001", i, CCEnum.Get(part)));
             }
-            BeautyKit.Prefab(new CCDressItemData(DressType.Girl, DressCategory.HeadDress, i).GetPrefabsPath());
+            SceneKit.Prefab(new CCDressItemData(DressType.Girl, DressCategory.HeadDress, i).GetPrefabsPath());
         }
-        GameObject wig = BeautyKit.Prefab("hairforsalon");
+        GameObject wig = SceneKit.Prefab("hairforsalon");
         wig.AddComponent<Animation>();
         wig.AddComponent<HairMoveAnimationControl>();
         DefaultHairMatCtrl wigColour = wig.AddComponent<DefaultHairMatCtrl>();
         wigColour.mats = new Material[] { new ProceduralMaterial(Shader.Find("Standard")) };
-        GameObject water = BeautyKit.Prefab("drop/moveDropWater");
-        BeautyKit.Child<Animation>(water, "move").gameObject.AddComponent<HairMoveAnimationControl>();
+        GameObject water = SceneKit.Prefab("drop/moveDropWater");
+        SceneKit.Child<Animation>(water, "move").gameObject.AddComponent<HairMoveAnimationControl>();
         HairSalonDyeWaterHideControl drops = water.AddComponent<HairSalonDyeWaterHideControl>();
         for (int i = 16; i <= 25; i++)
         {
-            BeautyKit.Set(drops, "s" + i, BeautyKit.Child<SkinnedMeshRenderer>(water, "s" + i));
+            SceneKit.Set(drops, "s" + i, SceneKit.Child<SkinnedMeshRenderer>(water, "s" + i));
         }
-        GameObject category = BeautyKit.Prefab("hairsalon_category");
-        BeautyKit.Set(category.AddComponent<HairSalonCategoryButton>(), "m_icon", category.AddComponent<Image>());
-        GameObject item = BeautyKit.Prefab("hair_item");
+        GameObject category = SceneKit.Prefab("hairsalon_category");
+        SceneKit.Set(category.AddComponent<HairSalonCategoryButton>(), "m_icon", category.AddComponent<Image>());
+        GameObject item = SceneKit.Prefab("hair_item");
         HairSalonItemButton itemButton = item.AddComponent<HairSalonItemButton>();
-        BeautyKit.Set(itemButton, "m_Selected", BeautyKit.Child(item, "selected"));
-        BeautyKit.Set(itemButton, "iconImage", BeautyKit.Child<Image>(item, "icon"));
+        SceneKit.Set(itemButton, "m_Selected", SceneKit.Child(item, "selected"));
+        SceneKit.Set(itemButton, "iconImage", SceneKit.Child<Image>(item, "icon"));
         Get<ProcessBarAddSignal>().AddListener(m_Stars.Add);
 
-        GameObject root = new GameObject("HairSalon");
-        root.SetActive(false);
-        BeautyKit.Cameras(root);
-        GameHairSalonScenceManager scene = root.AddComponent<GameHairSalonScenceManager>();
-        m_Next = scene.nextBtn = BeautyKit.Child<SceneNextButton>(root, "next");
+        GameHairSalonScenceManager scene = SceneKit.Asleep<GameHairSalonScenceManager>(null, "HairSalon");
+        GameObject root = scene.gameObject;
+        SceneKit.Cameras(root);
+        m_Next = scene.nextBtn = SceneKit.Child<SceneNextButton>(root, "next");
         m_Next.ButtonID = GameButtonID.Scene_Next;
-        scene.m_MirCam = BeautyKit.Child<Camera>(root, "mirror");
+        scene.m_MirCam = SceneKit.Child<Camera>(root, "mirror");
         scene.m_MirCam.enabled = false;
-        scene.m_MirImage = BeautyKit.Child<RawImage>(root, "mirror_image");
-        m_Panel = scene.allItemView = BeautyKit.Child<HairSalonAllItemView>(root, "panel");
+        scene.m_MirImage = SceneKit.Child<RawImage>(root, "mirror_image");
+        m_Panel = scene.allItemView = SceneKit.Child<HairSalonAllItemView>(root, "panel");
         m_Panel.target = root.transform;
-        m_Panel.process = BeautyKit.Child(root, "process");
-        BeautyKit.Set(m_Panel, "m_Mask", BeautyKit.Child(root, "mask"));
-        BeautyKit.Set(m_Panel, "m_CurlerTipStart", root.transform);
-        BeautyKit.Set(m_Panel, "m_CurlerTipEnd", root.transform);
+        m_Panel.process = SceneKit.Child(root, "process");
+        SceneKit.Set(m_Panel, "m_Mask", SceneKit.Child(root, "mask"));
+        SceneKit.Set(m_Panel, "m_CurlerTipStart", root.transform);
+        SceneKit.Set(m_Panel, "m_CurlerTipEnd", root.transform);
         m_Panel.midRightRect = Rect("style", false);
         m_Style = m_Panel.midRightRect.gameObject.AddComponent<HairSalonUIControl>();
-        BeautyKit.Set(m_Style, "m_CategoryScroll", BeautyKit.Scroll(m_Style.gameObject, "categories"));
-        BeautyKit.Set(m_Style, "m_ItemScroll", BeautyKit.Scroll(m_Style.gameObject, "items"));
+        SceneKit.Lists(m_Style);
         Tools();
-        BeautyKit.ProcessBar(root);
+        SceneKit.ProcessBar(root);
         BeautyKit.Open(GameSceneID.HairSalon, root);
     }
 
     private RectTransform Rect(string name, bool active)
     {
-        RectTransform rect = BeautyKit.Child<RectTransform>(m_Panel.gameObject, name);
+        RectTransform rect = SceneKit.Child<RectTransform>(m_Panel.gameObject, name);
         rect.gameObject.SetActive(active);
         return rect;
     }
 
     private static T Tool<T>(RectTransform rect) where T : HairSalonBaseItem
     {
-        T tool = BeautyKit.Child<T>(rect.gameObject, typeof(T).Name);
+        T tool = SceneKit.Child<T>(rect.gameObject, typeof(T).Name);
         tool.baseImg = tool.gameObject.AddComponent<Image>();
-        tool.Trigger = BeautyKit.Child<RectTransform>(tool.gameObject, "trigger");
+        tool.Trigger = SceneKit.Child<RectTransform>(tool.gameObject, "trigger");
         return tool;
     }
 
     private static string Model(string name)
     {
-        BeautyKit.Prefab(name).AddComponent<Animation>();
+        SceneKit.Prefab<Animation>(name);
         return name;
     }
 
@@ -98,16 +95,16 @@ public class HairSalonTests : GameTest
     /// </summary>
     private void Tools()
     {
-        RectTransform spots = BeautyKit.Child<RectTransform>(m_Panel.gameObject, "pao");
+        RectTransform spots = SceneKit.Child<RectTransform>(m_Panel.gameObject, "pao");
         foreach (Vector3 position in new[] { Pao1, Pao2 })
         {
-            HairSalonPaoWater pao = BeautyKit.Child<HairSalonPaoWater>(spots.gameObject, "pao");
+            HairSalonPaoWater pao = SceneKit.Child<HairSalonPaoWater>(spots.gameObject, "pao");
             pao.transform.position = position;
             pao.index = (int)position.x - 1;
             pao.rect = pao.gameObject.AddComponent<RectTransform>();
-            pao.pao = BeautyKit.Child<Image>(pao.gameObject, "foam");
+            pao.pao = SceneKit.Child<Image>(pao.gameObject, "foam");
             pao.paoRect = pao.pao.gameObject.AddComponent<RectTransform>();
-            pao.water = BeautyKit.Child<Image>(pao.gameObject, "water");
+            pao.water = SceneKit.Child<Image>(pao.gameObject, "water");
             pao.waterRect = pao.water.gameObject.AddComponent<RectTransform>();
         }
         m_Panel.combRect = Rect("comb", true);
@@ -121,39 +118,39 @@ public class HairSalonTests : GameTest
         comb.paoWaterParent = comb.Trigger;
         HairSalonScissorsView scissors = Tool<HairSalonScissorsView>(m_Panel.cutHairRect);
         scissors.m_3DItemName = Model("scissors");
-        BeautyKit.Set(scissors, "tip", BeautyKit.Child(scissors.gameObject, "tip"));
-        BeautyKit.Set(scissors, "tips", Enumerable.Range(0, 4).Select(i => BeautyKit.Child<Image>(scissors.gameObject, "tip")).ToArray());
+        SceneKit.Set(scissors, "tip", SceneKit.Child(scissors.gameObject, "tip"));
+        SceneKit.Set(scissors, "tips", Enumerable.Range(0, 4).Select(i => SceneKit.Child<Image>(scissors.gameObject, "tip")).ToArray());
         Tool<HairSalonShampooView>(m_Panel.shampooRect).paoWaterParent = spots;
         HairSalonShowerView shower = Tool<HairSalonShowerView>(m_Panel.showerRect);
         shower.paoWaterParent = spots;
         shower.moveTarget = shower.Trigger;
         shower.lineImg = shower.baseImg;
-        BeautyKit.Set(shower, "m_SplashPar", BeautyKit.Child<ParticleSystem>(shower.gameObject, "splash"));
+        SceneKit.Set(shower, "m_SplashPar", SceneKit.Child<ParticleSystem>(shower.gameObject, "splash"));
         HairSalonDirerView direr = Tool<HairSalonDirerView>(m_Panel.direrRect);
         direr.paoWaterParent = spots;
         direr.m_3DItemName = Model("direr");
         direr.moveTarget = direr.Trigger;
-        direr.dropWater = BeautyKit.Prefab("drop");
+        direr.dropWater = SceneKit.Prefab("drop");
         HairSalonDropWaterControl drop = direr.dropWater.AddComponent<HairSalonDropWaterControl>();
-        drop.img = BeautyKit.Child<Image>(direr.dropWater, "img");
+        drop.img = SceneKit.Child<Image>(direr.dropWater, "img");
         drop.imgRect = drop.img.gameObject.AddComponent<RectTransform>();
         HairSalonCurlerView curler = Tool<HairSalonCurlerView>(m_Panel.curlerRect);
         curler.m_3DItemName = Model("curler");
         Model("salon_oil");
-        BeautyKit.Set(curler, "mask", BeautyKit.Child(curler.gameObject, "mask"));
-        BeautyKit.Set(curler, "mats", Enumerable.Range(0, 3).Select(i => new Material(Shader.Find("Standard"))).ToArray());
-        BeautyKit.Set(curler, "oilPS", BeautyKit.Child<ParticleSystem>(curler.gameObject, "oil"));
+        SceneKit.Set(curler, "mask", SceneKit.Child(curler.gameObject, "mask"));
+        SceneKit.Set(curler, "mats", Enumerable.Range(0, 3).Select(i => new Material(Shader.Find("Standard"))).ToArray());
+        SceneKit.Set(curler, "oilPS", SceneKit.Child<ParticleSystem>(curler.gameObject, "oil"));
 
-        GameObject popup = BeautyKit.Prefab("HairSalonFindBug");
+        GameObject popup = SceneKit.Prefab("HairSalonFindBug");
         popup.AddComponent<AppModalView>();
         HairSalonFindBugView bugs = popup.AddComponent<HairSalonFindBugView>();
-        bugs.closeBtn = BeautyKit.Child<CCButton>(popup, "close");
+        bugs.closeBtn = SceneKit.Child<CCButton>(popup, "close");
         for (int i = 1; i <= 4; i++)
         {
-            HairSalonBug1View bug = BeautyKit.Child<HairSalonBug1View>(popup, "bug");
+            HairSalonBug1View bug = SceneKit.Child<HairSalonBug1View>(popup, "bug");
             bug.index = i;
             bug.bugPanel = bugs;
-            bug.bug = BeautyKit.Child<Image>(bug.gameObject, "image");
+            bug.bug = SceneKit.Child<Image>(bug.gameObject, "image");
             bug.bugRect = bug.bug.gameObject.AddComponent<RectTransform>();
         }
     }
@@ -176,9 +173,9 @@ public class HairSalonTests : GameTest
 
     private HairSalonItemButton StyleItem(HairSalonStepType step, int index)
     {
-        BeautyKit.Buttons<HairSalonCategoryButton>(BeautyKit.Get<CCScrollControl>(m_Style, "m_CategoryScroll")).First(b => b.m_stepType == step).OnPointerClick(null);
+        SceneKit.Buttons<HairSalonCategoryButton>(SceneKit.Get<CCScrollControl>(m_Style, "m_CategoryScroll")).First(b => b.m_stepType == step).OnPointerClick(null);
         Frames(5);
-        return BeautyKit.Buttons<HairSalonItemButton>(BeautyKit.Get<CCScrollControl>(m_Style, "m_ItemScroll"))[index - 1];
+        return SceneKit.Buttons<HairSalonItemButton>(SceneKit.Get<CCScrollControl>(m_Style, "m_ItemScroll"))[index - 1];
     }
 
     private void ShowStyles()

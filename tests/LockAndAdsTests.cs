@@ -1,5 +1,4 @@
 using System;
-using TabTale;
 using TabTale.Zenmenia;
 using UnityEngine;
 using Xunit;
@@ -12,7 +11,7 @@ public class LockAndAdsTests : GameTest, IDisposable
     {
         StoreScene.Version(GPType.Default, GameSceneID.Spa);
         MiniStoreManager.MiniStoreType = CCStoreType.Main;
-        StoreScene.Prefab<AppModalView>(PlayerKey.Store_NoInternet);
+        SceneKit.Prefab<AppModalView>(PlayerKey.Store_NoInternet);
     }
 
     public new void Dispose()
@@ -23,11 +22,9 @@ public class LockAndAdsTests : GameTest, IDisposable
 
     private static ButtonStateControl ItemButton(GameProductID product)
     {
-        var go = new GameObject("Item");
+        GameObject go = SceneKit.Child(null, "Item");
         go.SetActive(false);
-        ButtonStateControl button = go.AddComponent<ButtonStateControl>();
-        StoreScene.Set(button, "m_FreeObj", StoreScene.Child(go, "Free"));
-        StoreScene.Set(button, "m_LockObj", StoreScene.Child(go, "Lock"));
+        ButtonStateControl button = SceneKit.Lock<ButtonStateControl>(go);
         go.SetActive(true);
         Frames(1);
         button.InitRVInfo(product, RvKey);
@@ -42,11 +39,11 @@ public class LockAndAdsTests : GameTest, IDisposable
     [Fact]
     public void LockedSceneShowsTheLockThenOnceTheMiniStoreAndTheLockAgainAfter()
     {
-        SceneLockManager lockPopup = StoreScene.Prefab<SceneLockManager>(PlayerKey.Store_SceneLock);
-        StoreScene.Set(lockPopup, "m_BackButton", StoreScene.Button<CCButton>(lockPopup.gameObject, GameButtonID.Scene_Back));
-        StoreScene.Set(lockPopup, "m_ScaleRoot", StoreScene.Child(lockPopup.gameObject, "ScaleRoot"));
+        SceneLockManager lockPopup = SceneKit.Prefab<SceneLockManager>(PlayerKey.Store_SceneLock);
+        SceneKit.Set(lockPopup, "m_BackButton", SceneKit.Button<CCButton>(lockPopup.gameObject, GameButtonID.Scene_Back));
+        SceneKit.Set(lockPopup, "m_ScaleRoot", SceneKit.Child(lockPopup.gameObject, "ScaleRoot"));
         StoreScene.MiniStore(PlayerKey.Store_MiniStore);
-        StoreScene.RegisterBride();
+        SceneKit.RegisterCharacters();
         new GameObject("Scene").AddComponent<CCSceneBase>();
         Frames(2);
 
@@ -155,10 +152,7 @@ public class LockAndAdsTests : GameTest, IDisposable
     {
         if (laterSession)
         {
-            PlayerLoopDriver.ResetWorld();
-            strange.extensions.context.impl.Context.firstContext = null;
-            FirstScene.Open();
-            Frames(2);
+            Restart();
         }
         bool? shown = null;
         CCInterstitialControl interstitial = GameMainController.Instance.Interstitial;

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -9,132 +8,11 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// What the beauty scenes (makeup, spa, salon) load and touch: the bride's prefabs (kept asleep on
-/// an inactive shelf), cameras, lists, the progress bar, pointer drags, and the scene opened as the
-/// transition opens it.
+/// What the beauty scenes (makeup, spa, salon) add to the scene kit: pointer drags, the scene the
+/// Next button leads to, and the scene opened as the transition opens it.
 /// </summary>
 internal static class BeautyKit
 {
-    private static GameObject s_Shelf;
-
-    public static GameObject Prefab(string path)
-    {
-        if (s_Shelf == null)
-        {
-            s_Shelf = new GameObject("Resources");
-            s_Shelf.SetActive(false);
-        }
-        GameObject go = Child(s_Shelf, path.Substring(path.LastIndexOf('/') + 1));
-        Resources.RegisterPrefab(path, go);
-        return go;
-    }
-
-    public static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
-    public static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        return Child(parent, name).AddComponent<T>();
-    }
-
-    private static FieldInfo Field(Type type, string field)
-    {
-        return type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? Field(type.BaseType, field);
-    }
-
-    public static void Set(object target, string field, object value)
-    {
-        Field(target.GetType(), field).SetValue(target, value);
-    }
-
-    public static T Get<T>(object target, string field)
-    {
-        return (T)Field(target.GetType(), field).GetValue(target);
-    }
-
-    public static void Paint(string path, Color color)
-    {
-        Texture2D tex = new Texture2D(8, 8, TextureFormat.RGBA32, false);
-        for (int i = 0; i < 64; i++)
-        {
-            tex.SetPixel(i % 8, i / 8, color);
-        }
-        Resources.RegisterPrefab(path, tex);
-    }
-
-    private static SkinnedMeshRenderer Mesh(GameObject parent, string name, int blendShapes = 0)
-    {
-        SkinnedMeshRenderer smr = Child<SkinnedMeshRenderer>(parent, name);
-        smr.sharedMesh = new Mesh();
-        for (int i = 0; i < blendShapes; i++)
-        {
-            smr.sharedMesh.AddBlendShapeFrame("shape" + i, 100f, null, null, null);
-        }
-        return smr;
-    }
-
-    public static void Bride()
-    {
-        GameObject girl = Prefab("girl_prefabs");
-        girl.AddComponent<CCCharacterControl>();
-        girl.AddComponent<Animator>();
-        girl.AddComponent<CapsuleCollider>();
-        GameObject bones = Child(girl, "Bip001");
-        GameObject head = Child(bones, "Bip001 Head");
-        CCCharacterBoneControl bone = bones.AddComponent<CCCharacterBoneControl>();
-        Set(bone, "m_MainBone", bones);
-        Set(bone, "m_Head", head);
-        Set(bone, "m_HeadDecos", Enumerable.Range(1, 8).Select(i => Child(head, "deco" + i)).ToArray());
-
-        GameObject bodyObj = Prefab("girl_body");
-        CCCharacterBody body = bodyObj.AddComponent<CCCharacterBody>();
-        body.m_bodyMeshRenderer = Mesh(bodyObj, "body");
-        body.m_HeadMeshRenderer = Mesh(bodyObj, "head", 24);
-        body.Head = body.m_HeadMeshRenderer.gameObject;
-        body.m_EyeMeshRenderer = Mesh(bodyObj, "eye", 6);
-        body.Eye = body.m_EyeMeshRenderer.gameObject;
-        body.m_EyelashMeshRenderer = Mesh(bodyObj, "eyelash", 6);
-        body.EyeBlow = Mesh(bodyObj, "eyebrow").gameObject;
-        foreach (CCDressItemData item in DressData.GetBasicDressData(DressType.Girl))
-        {
-            Dress(item);
-        }
-        Paint("brush/brush", Color.white);
-    }
-
-    public static void Dress(CCDressItemData item)
-    {
-        Mesh(Prefab(item.GetDefaultPrefabsPath()), "mesh");
-        Resources.RegisterPrefab(item.GetMaterialPath(0), new ProceduralMaterial(Shader.Find("Standard")));
-    }
-
-    // Both cameras sit at the origin, looking at the bride.
-    public static void Cameras(GameObject root)
-    {
-        Child<Camera>(root, "Main Camera").gameObject.tag = "MainCamera";
-        Camera ui = Child<Camera>(root, "UICamera");
-        ui.gameObject.tag = "UICamera";
-        Child<Canvas>(ui.gameObject, "Canvas");
-    }
-
-    public static CCScrollControl Scroll(GameObject parent, string name)
-    {
-        GameObject list = Child(parent, name);
-        list.AddComponent<RectTransform>();
-        list.AddComponent<ScrollRect>();
-        Child<RectTransform>(list, "grid").gameObject.AddComponent<GridLayoutGroup>();
-        return list.AddComponent<CCScrollControl>();
-    }
-
-    public static T[] Buttons<T>(CCScrollControl scroll) where T : Component
-    {
-        return scroll.GridGroup.GetComponentsInChildren<T>();
-    }
-
     public static PointerEventData Pointer(Vector2 position)
     {
         Input.mousePosition = position;
@@ -153,60 +31,29 @@ internal static class BeautyKit
         button.OnDrag(Pointer(start + new Vector2(-40, 0)));
         foreach (Vector2 point in path)
         {
-            PlayerLoopDriver.Run(1, 1f / 30f);
+            GameTest.Frames(1);
             button.OnDrag(Pointer(point));
         }
         button.OnEndDrag(Pointer(path.Last()));
         button.OnPointerUp(Pointer(path.Last()));
-        PlayerLoopDriver.Run(30, 1f / 30f);
-    }
-
-    public static void ProcessBar(GameObject root)
-    {
-        GameObject star = Child(Prefab("processbar_movestar"), "star");
-        star.AddComponent<Animation>();
-        Set(star.AddComponent<GameMoveStar>(), "m_DownParticle", Child<ParticleSystem>(star, "particle"));
-        GameObject score = Prefab("JumpScore");
-        Set(score.AddComponent<GameJumpScore>(), "m_Text", Child<Text>(score, "text"));
-
-        GameProcessBarManager bar = Child<GameProcessBarManager>(root, "processbar");
-        bar.label_Value = Child<Text>(bar.gameObject, "label");
-        Set(bar, "slider", Child<Image>(bar.gameObject, "slider"));
-        foreach (string part in new[] { "Effect_Complete", "Tittle_Star", "StarTempRoot", "ScoreRoot" })
-        {
-            Set(bar, part, Child(bar.gameObject, part));
-        }
+        GameTest.Frames(30);
     }
 
     // The scene the transition started by Next goes to.
     public static GameSceneID Next(CCButton next)
     {
-        GameObject prefab = Prefab("UI Scene Transition");
-        SceneSwitchControl control = prefab.AddComponent<SceneSwitchControl>();
-        foreach (string part in new[] { "m_LeftTrans", "m_RightTrans", "m_Logo" })
-        {
-            Set(control, part, Child(prefab, part).transform);
-        }
+        SceneKit.Transition();
         next.OnPointerClick(Pointer(Vector2.zero));
-        return Get<GameSceneID>(GameMainController.sceneSwitchControl, "m_EnterSceneID");
+        return SceneKit.Get<GameSceneID>(GameMainController.sceneSwitchControl, "m_EnterSceneID");
     }
 
-    /// <summary>
-    /// Opens a scene as the transition does: its ID is set, its root (built inactive) wakes, and the
-    /// end of loading is signalled. The party needs all stars again.
-    /// </summary>
+    /// <summary>The scene opened with no stars yet (the party needs all stars again) and no drag left.</summary>
     public static void Open(GameSceneID id, GameObject root)
     {
         StarData.Instance.CurStar = 0;
-        GameMainController.SceneStaus = SceneStatus.Play;
         CCDragButton.Clear();
-        GameData.Instance.SetCurSceneID(GameSceneID.Map);
-        GameData.Instance.SetCurSceneID(id);
-        GameMainController.sceneSwitchControl = null;
-        root.SetActive(true);
-        PlayerLoopDriver.Run(2, 1f / 30f);
-        ((strange.extensions.context.impl.CrossContext)strange.extensions.context.impl.Context.firstContext).injectionBinder.GetInstance<GameLoadLevelFinishedSignal>().Dispatch();
-        PlayerLoopDriver.Run(30, 1f / 30f);
+        SceneKit.Open(id, root);
+        GameTest.Frames(30);
     }
 }
 
@@ -220,48 +67,42 @@ public class MakeupTests : GameTest
 
     private void OpenScene()
     {
-        BeautyKit.Bride();
-        BeautyKit.Paint("mask/lip_mask", Color.white);
-        BeautyKit.Paint("textures/makeup/lipstick/lipstick_003", Color.red);
-        GameObject category = BeautyKit.Prefab("makeup_category");
-        MakeupCategoryButton categoryButton = category.AddComponent<MakeupCategoryButton>();
-        BeautyKit.Set(categoryButton, "m_Icon", BeautyKit.Child<Image>(category, "icon"));
-        BeautyKit.Set(categoryButton, "m_IconSelected", BeautyKit.Child<Image>(category, "icon_s"));
-        BeautyKit.Set(categoryButton, "m_Bg", category.AddComponent<Image>());
+        SceneKit.RegisterCharacters();
+        SceneKit.Paint("mask/lip_mask", Color.white);
+        SceneKit.Paint("textures/makeup/lipstick/lipstick_003", Color.red);
+        MakeupCategoryButton category = SceneKit.Tab<MakeupCategoryButton>("makeup_category");
         Tool<MakeupLipstickButton>("lipstick");
-        BeautyKit.Set(Tool<MakeupEyeshadowButton>("eyeshadow"), "m_BgIcon", category.GetComponent<Image>());
+        SceneKit.Set(Tool<MakeupEyeshadowButton>("eyeshadow"), "m_BgIcon", category.GetComponent<Image>());
         Tool<MakeupClearButton>("clear");
         Get<ProcessBarAddSignal>().AddListener(m_Stars.Add);
 
-        GameObject root = new GameObject("SceneManager");
-        root.SetActive(false);
-        BeautyKit.Cameras(root);
-        m_Scene = root.AddComponent<MakeupSceneManager>();
+        m_Scene = SceneKit.Asleep<MakeupSceneManager>(null, "SceneManager");
+        GameObject root = m_Scene.gameObject;
+        SceneKit.Cameras(root);
         m_UI = root.AddComponent<MakeupUIControl>();
-        SceneNextButton next = BeautyKit.Child<SceneNextButton>(root, "next");
+        SceneNextButton next = SceneKit.Child<SceneNextButton>(root, "next");
         next.ButtonID = GameButtonID.Scene_Next;
-        BeautyKit.Set(m_Scene, "m_NextButton", next);
-        BeautyKit.Set(m_UI, "m_CategoryScroll", BeautyKit.Scroll(root, "categories"));
-        BeautyKit.Set(m_UI, "m_ItemScroll", BeautyKit.Scroll(root, "items"));
-        BeautyKit.Set(m_UI, "m_ClearControl", BeautyKit.Child<MakeupClearControl>(root, "clear"));
-        BeautyKit.Set(m_UI, "m_GuideControl", BeautyKit.Child<MakeupGuideControl>(root, "guide"));
-        BeautyKit.Set(m_UI, "m_TopTransform", root.transform);
+        SceneKit.Set(m_Scene, "m_NextButton", next);
+        SceneKit.Lists(m_UI);
+        SceneKit.Set(m_UI, "m_ClearControl", SceneKit.Child<MakeupClearControl>(root, "clear"));
+        SceneKit.Set(m_UI, "m_GuideControl", SceneKit.Child<MakeupGuideControl>(root, "guide"));
+        SceneKit.Set(m_UI, "m_TopTransform", root.transform);
         BeautyKit.Open(GameSceneID.MakeUp, root);
     }
 
     private static T Tool<T>(string name) where T : MakeupItemButton
     {
-        GameObject prefab = BeautyKit.Prefab("button/makeup_item_" + name);
+        GameObject prefab = SceneKit.Prefab("button/makeup_item_" + name);
         T button = prefab.AddComponent<T>();
-        GameObject move = BeautyKit.Child(prefab, "move");
-        BeautyKit.Child<Image>(move, "icon");
-        BeautyKit.Set(button, "m_MoveTrans", move.transform);
+        GameObject move = SceneKit.Child(prefab, "move");
+        SceneKit.Child<Image>(move, "icon");
+        SceneKit.Set(button, "m_MoveTrans", move.transform);
         foreach (string part in new[] { "m_PaintTrans", "m_StandbyAngle", "m_MoveAngle" })
         {
             FieldInfo field = typeof(T).GetField(part, BindingFlags.Instance | BindingFlags.NonPublic);
             if (field != null)
             {
-                field.SetValue(button, BeautyKit.Child(move, part).transform);
+                field.SetValue(button, SceneKit.Child(move, part).transform);
             }
         }
         return button;
@@ -269,14 +110,14 @@ public class MakeupTests : GameTest
 
     private CCScrollControl List(string field)
     {
-        return BeautyKit.Get<CCScrollControl>(m_UI, field);
+        return SceneKit.Get<CCScrollControl>(m_UI, field);
     }
 
     private MakeupItemButton[] ChooseLipstick()
     {
-        BeautyKit.Buttons<MakeupCategoryButton>(List("m_CategoryScroll")).First(b => b.Data.type == MakeupCategoryType.Lipstick).OnPointerClick(null);
+        SceneKit.Buttons<MakeupCategoryButton>(List("m_CategoryScroll")).First(b => b.Data.type == MakeupCategoryType.Lipstick).OnPointerClick(null);
         Frames(30);
-        return BeautyKit.Buttons<MakeupItemButton>(List("m_ItemScroll"));
+        return SceneKit.Buttons<MakeupItemButton>(List("m_ItemScroll"));
     }
 
     private void PaintLipstick()
@@ -333,8 +174,8 @@ public class MakeupTests : GameTest
     [Fact]
     public void ACheekColourTintsTheSharedBlushTexture()
     {
-        BeautyKit.Paint("mask/cheek_mask", Color.white);
-        BeautyKit.Paint("textures/makeup/cheek/cheek", Color.white);
+        SceneKit.Paint("mask/cheek_mask", Color.white);
+        SceneKit.Paint("textures/makeup/cheek/cheek", Color.white);
         OpenScene();
 
         PaintBySignals(MakeupCategoryType.Cheek, 1);
@@ -346,12 +187,12 @@ public class MakeupTests : GameTest
     [Fact]
     public void WipingTheLipsClearsTheLipstickButLeavesThePaintingOnItsOwnLayer()
     {
-        BeautyKit.Paint("textures/makeup/painting/painting_001", Color.black);
+        SceneKit.Paint("textures/makeup/painting/painting_001", Color.black);
         OpenScene();
         PaintLipstick();
         PaintBySignals(MakeupCategoryType.Painting, 1, 512 + 23);
         Assert.Equal(Color.black, Detail("_DetailTex3", 0.8f));
-        BeautyKit.Child<SphereCollider>(m_Scene.gameObject, "mouth").gameObject.AddComponent<MakeupClearColliderTag>().ColliderTag = MakeupClearTag.Mouth;
+        SceneKit.Child<SphereCollider>(m_Scene.gameObject, "mouth").gameObject.AddComponent<MakeupClearColliderTag>().ColliderTag = MakeupClearTag.Mouth;
 
         BeautyKit.Drag(ChooseLipstick().Last(), new Vector2(1000, 700), Face);
 
@@ -367,10 +208,7 @@ public class MakeupTests : GameTest
         OpenScene();
         PaintLipstick();
 
-        PlayerLoopDriver.ResetWorld();
-        strange.extensions.context.impl.Context.firstContext = null;
-        FirstScene.Open();
-        Frames(2);
+        Restart();
         Assert.Equal(3, Get<CCCharacterManager>().GetCharacterData(GameCharacterID.Girl).m_MakeupData.m_SaveDict[MakeupCategoryType.Lipstick]);
         OpenScene();
         Assert.Equal(Color.red, Detail("_DetailTex3"));
@@ -383,7 +221,7 @@ public class MakeupTests : GameTest
     {
         OpenScene();
         StarData.Instance.CurStar = stars;
-        SceneNextButton next = BeautyKit.Get<SceneNextButton>(m_Scene, "m_NextButton");
+        SceneNextButton next = SceneKit.Get<SceneNextButton>(m_Scene, "m_NextButton");
         Assert.False(next.gameObject.activeSelf);
 
         Get<ProcessBarFinishedSignal>().Dispatch();

@@ -6,13 +6,13 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-public class NailTests : GameTest, IDisposable
+public class NailTests : GameTest
 {
     private const string Arm = "Bip001 Pelvis/Bip001 Spine/Bip001 Spine1/Bip001 Spine2/Bip001 Neck/Bip001 {0} Clavicle/Bip001 {0} UpperArm/Bip001 {0} Forearm/";
     private readonly List<int> m_Stars = new List<int>();
     private readonly CCScrollControl m_Categories;
     private readonly CCScrollControl m_Items;
-    private readonly Texture2D m_Pattern = BrideKit.Texture(new Color(0f, 0f, 1f, 1f));
+    private readonly Texture2D m_Pattern = SceneKit.Texture(new Color(0f, 0f, 1f, 1f));
 
     /// <summary>
     /// The bride's left hand: fingers i (1 to 5) two units apart below the middle of the view,
@@ -29,7 +29,7 @@ public class NailTests : GameTest, IDisposable
         Transform t = root.transform;
         foreach (string name in path.Split('/'))
         {
-            t = t.Find(name) ?? BrideKit.Child(t.gameObject, name).transform;
+            t = t.Find(name) ?? SceneKit.Child(t.gameObject, name).transform;
         }
         t.position = position;
     }
@@ -47,16 +47,16 @@ public class NailTests : GameTest, IDisposable
     /// </summary>
     private static T Button<T>(string path) where T : NailItemButton
     {
-        GameObject go = BrideKit.Prefab(path);
-        BrideKit.Lock<ButtonStateControl>(BrideKit.Child(go, "state"));
+        GameObject go = SceneKit.Prefab(path);
+        SceneKit.Lock<ButtonStateControl>(SceneKit.Child(go, "state"));
         T button = go.AddComponent<T>();
-        Image icon = BrideKit.Child<Image>(go, "icon");
-        BrideKit.Set(button, "m_Icon", button is NailClearButton ? (object)icon.transform : icon);
+        Image icon = SceneKit.Child<Image>(go, "icon");
+        SceneKit.Set(button, "m_Icon", button is NailClearButton ? (object)icon.transform : icon);
         if (button is NailPolishButton || button is NailClearButton)
         {
             foreach (string field in new[] { "m_PaintTrans", "m_DragPos", "m_DefaultPos" })
             {
-                BrideKit.Set(button, field, BrideKit.Child(go, field).transform);
+                SceneKit.Set(button, field, SceneKit.Child(go, field).transform);
             }
         }
         return button;
@@ -66,7 +66,7 @@ public class NailTests : GameTest, IDisposable
     {
         GameMainController.SceneStaus = SceneStatus.Play;
         CCDragButton.Clear();
-        GameObject bones = BrideKit.Bride();
+        GameObject bones = SceneKit.RegisterCharacters();
         for (int i = 1; i <= 5; i++)
         {
             Bone(bones, Finger("L", i - 1, "nail_0" + i), Nail(i));
@@ -74,60 +74,53 @@ public class NailTests : GameTest, IDisposable
             Bone(bones, Finger("R", i - 1, "ring_" + (i + 5).ToString("D2")), Ring(i + 5));
             for (int shape = 1; shape <= 6; shape++)
             {
-                BrideKit.Mesh(BrideKit.Prefab(NailCategory.Shape.GetModelPath(i, shape)), "mesh", 0).transform.position = Nail(i);
+                SceneKit.Mesh(SceneKit.Prefab(NailCategory.Shape.GetModelPath(i, shape)), "mesh").transform.position = Nail(i);
             }
         }
         Bone(bones, string.Format(Arm, "L") + "accessories_01", Wrist);
-        BrideKit.Mesh(BrideKit.Prefab("nail_hand"), "mesh", 0);
-        BrideKit.Prefab(NailCategory.Ring.GetModelPath(1, 1));
-        BrideKit.Mesh(BrideKit.Prefab(NailCategory.Accessory.GetModelPath(1, 7)), "mesh", 0);
-        BrideKit.Prefab("particle/Particle_nail_star_001");
-        BrideKit.Prefab("particle/Particle_nail_star_002");
-        BrideKit.Prefab("nail_guide").AddComponent<CCGuideCircle>();
-        BrideKit.Asset(NailCategory.Polish.GetTexturePath(2), BrideKit.Texture(Color.red));
-        BrideKit.Asset(NailCategory.Polish.GetTexturePath(1), BrideKit.Texture(Color.white));
-        BrideKit.Asset(NailCategory.Pattern.GetTexturePath(2), m_Pattern);
+        SceneKit.Mesh(SceneKit.Prefab("nail_hand"), "mesh");
+        SceneKit.Prefab(NailCategory.Ring.GetModelPath(1, 1));
+        SceneKit.Mesh(SceneKit.Prefab(NailCategory.Accessory.GetModelPath(1, 7)), "mesh");
+        SceneKit.Prefab("particle/Particle_nail_star_001");
+        SceneKit.Prefab("particle/Particle_nail_star_002");
+        SceneKit.Prefab<CCGuideCircle>("nail_guide");
+        SceneKit.Paint(NailCategory.Polish.GetTexturePath(2), Color.red);
+        SceneKit.Paint(NailCategory.Polish.GetTexturePath(1), Color.white);
+        SceneKit.Asset(NailCategory.Pattern.GetTexturePath(2), m_Pattern);
 
-        BrideKit.Tab<NailCategoryButton>("button/NailCategoryButton");
+        SceneKit.Tab<NailCategoryButton>("button/NailCategoryButton");
         Button<NailShapeButton>("button/NailShapeButton");
         NailPolishButton polish = Button<NailPolishButton>("button/NailPolishButton");
-        BrideKit.Set(polish, "m_Tool", BrideKit.Child<Image>(BrideKit.Child(polish.gameObject, "tool"), "brush"));
+        SceneKit.Set(polish, "m_Tool", SceneKit.Child<Image>(SceneKit.Child(polish.gameObject, "tool"), "brush"));
         Button<NailPatternButton>("button/NailPatternButton");
         Button<NailRingButton>("button/NailringButton");
         Button<NailAccessoryButton>("button/NailAccessoryButton");
         Button<NailClearButton>("button/NailClearButton");
 
-        BrideKit.Screen();
+        SceneKit.Cameras(null);
         Camera.main.transform.position = new Vector3(0f, 0f, -10f);
         Get<ProcessBarAddSignal>().AddListener(m_Stars.Add);
 
-        GameObject scene = new GameObject("NailScene");
-        scene.SetActive(false);
-        NailSceneManager manager = scene.AddComponent<NailSceneManager>();
+        NailSceneManager manager = SceneKit.Asleep<NailSceneManager>(null, "NailScene");
+        GameObject scene = manager.gameObject;
         scene.AddComponent<NailColliderControl>();
         scene.AddComponent<NailInitControl>();
         NailUIControl ui = scene.AddComponent<NailUIControl>();
-        BrideKit.Set(manager, "m_NextButton", BrideKit.Child<SceneNextButton>(scene, "next"));
-        CCScrollControl[] lists = BrideKit.Lists(ui);
+        SceneKit.Set(manager, "m_NextButton", SceneKit.Child<SceneNextButton>(scene, "next"));
+        CCScrollControl[] lists = SceneKit.Lists(ui);
         m_Categories = lists[0];
         m_Items = lists[1];
-        NailGuideControl guide = BrideKit.Child<NailGuideControl>(scene, "guide");
-        BrideKit.Set(guide, "m_AccessoryGuide", BrideKit.Child<CCGuideCircle>(guide.gameObject, "accessory"));
-        BrideKit.Set(guide, "m_GuideManager", BrideKit.Child<CCGuideManager>(guide.gameObject, "finger"));
+        NailGuideControl guide = SceneKit.Child<NailGuideControl>(scene, "guide");
+        SceneKit.Set(guide, "m_AccessoryGuide", SceneKit.Child<CCGuideCircle>(guide.gameObject, "accessory"));
+        SceneKit.Set(guide, "m_GuideManager", SceneKit.Child<CCGuideManager>(guide.gameObject, "finger"));
         foreach (string field in new[] { "m_CameraFar", "m_CameraNear", "m_CameraWork", "m_ShapePos", "m_RingPos", "m_AccessoryPos" })
         {
-            BrideKit.Set(field.StartsWith("m_Camera") ? (object)ui : guide, field, Camera.main.transform);
+            SceneKit.Set(field.StartsWith("m_Camera") ? (object)ui : guide, field, Camera.main.transform);
         }
         scene.SetActive(true);
         Frames(2);
         Get<GameLoadLevelFinishedSignal>().Dispatch();
         Frames(30);
-    }
-
-    void IDisposable.Dispose()
-    {
-        BrideKit.Forget();
-        Dispose();
     }
 
     private static CCNailControl Nails => Get<CCCharacterManager>().MainCharacter.Dress.NailControl;
@@ -140,8 +133,8 @@ public class NailTests : GameTest, IDisposable
     /// </summary>
     private void Drag(NailCategory category, int texture, Vector3 target, bool eraser = false)
     {
-        BrideKit.Open<NailCategoryButton>(m_Categories, b => b.category == category);
-        NailItemButton button = BrideKit.Buttons<NailItemButton>(m_Items).First(b => b.Data.texture_index == texture && (b is NailClearButton) == eraser);
+        SceneKit.OpenTab<NailCategoryButton>(m_Categories, b => b.category == category);
+        NailItemButton button = SceneKit.Buttons<NailItemButton>(m_Items).First(b => b.Data.texture_index == texture && (b is NailClearButton) == eraser);
         Vector3 screen = Camera.main.WorldToScreenPoint(target);
         Input.mousePosition = screen;
         PointerEventData start = new PointerEventData(EventSystem.current) { position = new Vector2(screen.x - 40f, screen.y) };
@@ -215,14 +208,14 @@ public class NailTests : GameTest, IDisposable
     [InlineData(1f, true, false)]
     public void KitPaintsThroughTheMaskErasesBackAndGivesTheTextureBack(float maskAlpha, bool erase, bool painted)
     {
-        Texture2D picture = BrideKit.Texture(Color.white);
+        Texture2D picture = SceneKit.Texture(Color.white);
         Material nail = new Material(Shader.Find("Standard"));
         nail.SetTexture("_MainTex", picture);
         TabTale.Zenmenia.CCPaintOneKit kit = new TabTale.Zenmenia.CCPaintOneKit(nail, "_MainTex");
-        kit.CurrentBrush = new CocoMakeupBrush(BrideKit.Texture(Color.white));
+        kit.CurrentBrush = new CocoMakeupBrush(SceneKit.Texture(Color.white));
         kit.CurrentBrush.Size = new Vector2(40, 40);
-        kit.CurrentPaintMask = new CocoMakeupMask(BrideKit.Texture(new Color(1f, 1f, 1f, maskAlpha)));
-        kit.CurrentPattern = new CocoMakeupPattern(BrideKit.Texture(Color.red), CocoMakeupPattern.FillMode.CanvasArea);
+        kit.CurrentPaintMask = new CocoMakeupMask(SceneKit.Texture(new Color(1f, 1f, 1f, maskAlpha)));
+        kit.CurrentPattern = new CocoMakeupPattern(SceneKit.Texture(Color.red), CocoMakeupPattern.FillMode.CanvasArea);
         kit.Paint(new Vector2(0.5f, 0.5f));
         kit.IsEraseMode = erase;
         kit.Paint(new Vector2(0.5f, 0.5f));

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using TabTale;
 using TabTale.Zenmenia;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -20,96 +19,94 @@ public class PartyTests : GameTest
 
     private static void RegisterPartyPrefabs()
     {
-        PartyCategoryButton category = DanceKit.Prefab("button/PartyCategoryButton").AddComponent<PartyCategoryButton>();
-        DanceKit.Parts(category, category.gameObject, "m_Icon", "m_IconSelected", "m_Bg");
-        PartyItemButton item = DanceKit.Prefab("button/PartyItemButton").AddComponent<PartyItemButton>();
-        DanceKit.Parts(item, item.gameObject, "m_Icon", "m_Selected");
-        DressButtonState state = DanceKit.Prefab("dress_button_state").AddComponent<DressButtonState>();
-        DanceKit.Parts(state, state.gameObject, "m_FreeObj", "m_LockObj");
+        PartyCategoryButton category = SceneKit.Prefab<PartyCategoryButton>("button/PartyCategoryButton");
+        SceneKit.Parts(category, category.gameObject, "m_Icon", "m_IconSelected", "m_Bg");
+        PartyItemButton item = SceneKit.Prefab<PartyItemButton>("button/PartyItemButton");
+        SceneKit.Parts(item, item.gameObject, "m_Icon", "m_Selected");
+        SceneKit.Lock<DressButtonState>(SceneKit.Prefab("dress_button_state"));
         foreach (PartyCategory stage in new[] { PartyCategory.Bg, PartyCategory.Floor, PartyCategory.Audio, PartyCategory.Music })
         {
             for (int i = 1; i <= stage.GetCount(); i++)
             {
-                DanceKit.Prefab(stage.GetItemScenePrefabsName(i)).AddComponent<AudioSource>();
+                SceneKit.Prefab<AudioSource>(stage.GetItemScenePrefabsName(i));
             }
         }
-        DanceKit.Prefab(PartyCategory.SceneEffect.GetItemScenePrefabsName(1));
+        SceneKit.Prefab(PartyCategory.SceneEffect.GetItemScenePrefabsName(1));
     }
 
     private void OpenParty()
     {
         RegisterPartyPrefabs();
         DanceKit.VideoPlayer();
-        m_Root = new GameObject("Party");
-        m_Root.SetActive(false);
-        PartySceneManager party = m_Root.AddComponent<PartySceneManager>();
-        DanceKit.Child<Camera>(m_Root, "Camera").gameObject.tag = "MainCamera";
-        DanceKit.Child<Camera>(m_Root, "UICamera").gameObject.tag = "UICamera";
-        GameObject canvas = DanceKit.Child<CanvasScaler>(m_Root, "Canvas").gameObject;
+        PartySceneManager party = SceneKit.Asleep<PartySceneManager>(null, "Party");
+        m_Root = party.gameObject;
+        SceneKit.Child<Camera>(m_Root, "Camera").gameObject.tag = "MainCamera";
+        SceneKit.Child<Camera>(m_Root, "UICamera").gameObject.tag = "UICamera";
+        GameObject canvas = SceneKit.Child<CanvasScaler>(m_Root, "Canvas").gameObject;
         canvas.AddComponent<Canvas>();
         canvas.tag = "Canvas_UI";
-        DanceKit.Parts(party, canvas, "animPlayProcessUI", "tipEffect", "cameraAnimParent", "JudjeParent", "environmentParent", "m_BackButton", "layoutControl");
+        SceneKit.Parts(party, canvas, "animPlayProcessUI", "tipEffect", "cameraAnimParent", "JudjeParent", "environmentParent", "m_BackButton", "layoutControl");
         for (int i = 0; i < PartyData.DanceListCount; i++)
         {
-            DanceKit.Child<Image>(canvas.transform.Find("animPlayProcessUI").gameObject, "Bar" + i);
+            SceneKit.Child<Image>(canvas.transform.Find("animPlayProcessUI").gameObject, "Bar" + i);
         }
-        GameObject rig = DanceKit.Child<Animator>(canvas.transform.Find("cameraAnimParent").gameObject, "Rig").gameObject;
-        DanceKit.Child(rig, "Camera001");
-        DanceKit.Child(rig, "Camera001.Target");
+        GameObject rig = SceneKit.Child<Animator>(canvas.transform.Find("cameraAnimParent").gameObject, "Rig").gameObject;
+        SceneKit.Child(rig, "Camera001");
+        SceneKit.Child(rig, "Camera001.Target");
         GameObject judge = canvas.transform.Find("JudjeParent").gameObject;
-        DanceKit.Child(judge, "Video");
-        DanceKit.Child<Text>(DanceKit.Child(judge, "Score"), "Text_Content");
+        SceneKit.Child(judge, "Video");
+        SceneKit.Child<Text>(SceneKit.Child(judge, "Score"), "Text_Content");
         foreach (GameButtonID id in new[] { GameButtonID.Scene_Next, GameButtonID.Party_ShowVideo, GameButtonID.Party_PlayDance, GameButtonID.Party_BackToDesignStage })
         {
-            DanceKit.Button<CCButton>(canvas, id);
+            SceneKit.Button<CCButton>(canvas, id);
         }
 
         PartyLyoutControl layout = canvas.transform.Find("layoutControl").GetComponent<PartyLyoutControl>();
-        DanceKit.Parts(layout, canvas, "m_ScrollCategory", "m_ScrollItem", "m_SceneRoot", "m_SceneBackground", "m_SceneDecorate", "m_SceneStage", "m_Scene_light",
+        SceneKit.Parts(layout, canvas, "m_ScrollCategory", "m_ScrollItem", "m_SceneRoot", "m_SceneBackground", "m_SceneDecorate", "m_SceneStage", "m_Scene_light",
             "environmentParent", "homeButton", "designStageMainUIPanel");
         foreach (string scroll in new[] { "m_ScrollCategory", "m_ScrollItem" })
         {
-            DanceKit.Child<GridLayoutGroup>(canvas.transform.Find(scroll).gameObject, "Grid").transform.parent.gameObject.AddComponent<ScrollRect>();
+            SceneKit.Child<GridLayoutGroup>(canvas.transform.Find(scroll).gameObject, "Grid").transform.parent.gameObject.AddComponent<ScrollRect>();
         }
-        layout.m_Scene_music = DanceKit.Child<AudioSource>(canvas, "Music").gameObject;
-        DanceKit.Parts(layout, DanceKit.Child(canvas, "Next"), "nextStepButton");
+        layout.m_Scene_music = SceneKit.Child<AudioSource>(canvas, "Music").gameObject;
+        SceneKit.Parts(layout, SceneKit.Child(canvas, "Next"), "nextStepButton");
 
-        DesignDanceManager design = DanceKit.Child<DesignDanceManager>(canvas, "Design");
-        DanceKit.Parts(design, canvas, "danceListParent", "skillListParent", "effectParent", "particleEffect");
+        DesignDanceManager design = SceneKit.Child<DesignDanceManager>(canvas, "Design");
+        SceneKit.Parts(design, canvas, "danceListParent", "skillListParent", "effectParent", "particleEffect");
         design.PlayAnimStepButton = canvas.transform.Find("Party_PlayDance").gameObject;
         design.BackToDesignStageButton = canvas.transform.Find("Party_BackToDesignStage").GetComponent<CCButton>();
-        design.okButton = DanceKit.Button<CCButton>(canvas, GameButtonID.None, "Ok").gameObject;
-        DanceKit.Child(design.okButton, "Hint");
-        GameObject grid = DanceKit.Child<GridLayoutGroup>(DanceKit.Child<ScrollRect>(design.skillListParent, "Scroll").gameObject, "Grid").gameObject;
-        DanceKit.Child(grid, "image_hand");
+        design.okButton = SceneKit.Button<CCButton>(canvas, GameButtonID.None, "Ok").gameObject;
+        SceneKit.Child(design.okButton, "Hint");
+        GameObject grid = SceneKit.Child<GridLayoutGroup>(SceneKit.Child<ScrollRect>(design.skillListParent, "Scroll").gameObject, "Grid").gameObject;
+        SceneKit.Child(grid, "image_hand");
         m_Moves = new[] { 0, 1, 2, 10, 11 }.Select(anim =>
         {
-            DesignDanceSkillItemView move = DanceKit.Child<Image>(grid, "Move" + anim).gameObject.AddComponent<DesignDanceSkillItemView>();
+            DesignDanceSkillItemView move = SceneKit.Child<Image>(grid, "Move" + anim).gameObject.AddComponent<DesignDanceSkillItemView>();
             move.GetComponent<Image>().sprite = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), Vector2.zero);
             move.targetAnimIndex = anim;
             move.neverLocked = anim < 10;
-            DanceKit.Parts(move, move.gameObject, "targetMoveObj", "mLockekObj");
-            move.selectEffectObj = DanceKit.Child<Image>(move.gameObject, "Select").gameObject;
+            SceneKit.Parts(move, move.gameObject, "targetMoveObj", "mLockekObj");
+            move.selectEffectObj = SceneKit.Child<Image>(move.gameObject, "Select").gameObject;
             return move;
         }).ToArray();
         for (int i = 0; i < PartyData.DanceListCount; i++)
         {
-            DesignDanceListItemView slot = DanceKit.Child<Image>(design.danceListParent, "Slot" + i).gameObject.AddComponent<DesignDanceListItemView>();
-            DanceKit.Set(slot, "targetIndex", i);
+            DesignDanceListItemView slot = SceneKit.Child<Image>(design.danceListParent, "Slot" + i).gameObject.AddComponent<DesignDanceListItemView>();
+            SceneKit.Set(slot, "targetIndex", i);
             slot.neverLocked = i < 4;
-            DanceKit.Parts(slot, slot.gameObject, "lockEffectObj", "tipEffectObj", "selectEffectObj", "deleteButton");
+            SceneKit.Parts(slot, slot.gameObject, "lockEffectObj", "tipEffectObj", "selectEffectObj", "deleteButton");
         }
 
         PartyEffectControl effects = m_Root.AddComponent<PartyEffectControl>();
-        DanceKit.Parts(effects, canvas, "mainPanel", "PauseButton", "m_BodyEffect", "m_SceneEffect", "m_SceneLight", "m_Interactive", "m_CategoryRoot", "effectParent");
-        DanceKit.Set(effects, "m_BackButton", canvas.transform.Find("m_BackButton").gameObject);
-        PartyCategoryButton sceneEffects = DanceKit.Button<PartyCategoryButton>(canvas.transform.Find("m_CategoryRoot").gameObject, GameButtonID.None);
-        DanceKit.Set(sceneEffects, "m_Category", PartyCategory.SceneEffect);
-        DanceKit.Parts(sceneEffects, sceneEffects.gameObject, "m_Icon", "m_IconSelected", "m_Bg");
-        PartyEffectButton effect = DanceKit.Button<PartyEffectButton>(canvas.transform.Find("m_SceneEffect").gameObject, GameButtonID.None, "Effect");
-        DanceKit.Set(effect, "category", PartyCategory.SceneEffect);
-        DanceKit.Set(effect, "index", 1);
-        DanceKit.Open(GameSceneID.Party, m_Root);
+        SceneKit.Parts(effects, canvas, "mainPanel", "PauseButton", "m_BodyEffect", "m_SceneEffect", "m_SceneLight", "m_Interactive", "m_CategoryRoot", "effectParent");
+        SceneKit.Set(effects, "m_BackButton", canvas.transform.Find("m_BackButton").gameObject);
+        PartyCategoryButton sceneEffects = SceneKit.Button<PartyCategoryButton>(canvas.transform.Find("m_CategoryRoot").gameObject, GameButtonID.None);
+        SceneKit.Set(sceneEffects, "m_Category", PartyCategory.SceneEffect);
+        SceneKit.Parts(sceneEffects, sceneEffects.gameObject, "m_Icon", "m_IconSelected", "m_Bg");
+        PartyEffectButton effect = SceneKit.Button<PartyEffectButton>(canvas.transform.Find("m_SceneEffect").gameObject, GameButtonID.None, "Effect");
+        SceneKit.Set(effect, "category", PartyCategory.SceneEffect);
+        SceneKit.Set(effect, "index", 1);
+        SceneKit.Open(GameSceneID.Party, m_Root);
         Frames(30);
     }
 
@@ -120,14 +117,14 @@ public class PartyTests : GameTest
 
     private void Click(GameButtonID id)
     {
-        DanceKit.Click(Find<CCButton>(b => b.ButtonID == id));
+        SceneKit.Click(Find<CCButton>(b => b.ButtonID == id));
     }
 
     private void ChooseFloor(int index)
     {
-        DanceKit.Click(Find<PartyCategoryButton>(b => b.category == PartyCategory.Floor));
+        SceneKit.Click(Find<PartyCategoryButton>(b => b.category == PartyCategory.Floor));
         Frames(30);
-        DanceKit.Click(Find<PartyItemButton>(b => b.m_index == index));
+        SceneKit.Click(Find<PartyItemButton>(b => b.m_index == index));
         Frames(5);
     }
 
@@ -171,7 +168,7 @@ public class PartyTests : GameTest
         OpenParty();
         if (slotsBought)
         {
-            DanceKit.Buy(GameProductID.DanceTime);
+            SceneKit.Buy(GameProductID.DanceTime);
         }
         DesignDance(0, 1, 3, 2, 1, 0);
 
@@ -190,7 +187,7 @@ public class PartyTests : GameTest
         DesignDance(0, 1, 2, 1);
         Click(GameButtonID.Party_PlayDance);
         DanceKit.Seconds(3);
-        DanceKit.Click(m_Root.GetComponentInChildren<PartyEffectButton>());
+        SceneKit.Click(m_Root.GetComponentInChildren<PartyEffectButton>());
         DanceKit.Seconds(24);
 
         Assert.Equal(DanceStep.Finished, PartyData.Instance.curDanceStep);
@@ -244,32 +241,32 @@ public class PartyTests : GameTest
     [Fact]
     public void ResultsLeadThroughTheVoteAndTheScoreToThePrize()
     {
-        SaveVideoPopup saved = DanceKit.Prefab("ShowViewVideoUIPrefab").AddComponent<SaveVideoPopup>();
-        DanceKit.Parts(saved, saved.gameObject, "mainTexture", "flyTexture", "flyTarget", "mainPanel");
-        GameObject store = DanceKit.Prefab("store_fullversion");
+        SaveVideoPopup saved = SceneKit.Prefab<SaveVideoPopup>("ShowViewVideoUIPrefab");
+        SceneKit.Parts(saved, saved.gameObject, "mainTexture", "flyTexture", "flyTarget", "mainPanel");
+        GameObject store = SceneKit.Prefab("store_fullversion");
         store.AddComponent<CCPopupView>().popupkey = "store_fullversion";
-        DanceKit.Button<CCButton>(store, GameButtonID.Popup_Close);
-        DanceKit.Mesh(DanceKit.Prefab("getpride/girl_crown"), "Crown");
-        DanceKit.Mesh(DanceKit.Prefab("getpride/boy_crown"), "Crown");
-        DanceKit.Prefab("getpride/bouquets").AddComponent<Animator>();
-        DanceKit.Prefab("CongratulationParticleParent").AddComponent<ParticleSystem>();
+        SceneKit.Button<CCButton>(store, GameButtonID.Popup_Close);
+        SceneKit.Mesh(SceneKit.Prefab("getpride/girl_crown"), "Crown");
+        SceneKit.Mesh(SceneKit.Prefab("getpride/boy_crown"), "Crown");
+        SceneKit.Prefab<Animator>("getpride/bouquets");
+        SceneKit.Prefab<ParticleSystem>("CongratulationParticleParent");
         OpenParty();
         PartySceneManager party = m_Root.GetComponent<PartySceneManager>();
-        PartyScoreControl score = DanceKit.Asleep<PartyScoreControl>(m_Root, "Score");
-        DanceKit.Set(party, "scoreControl", score);
-        DanceKit.Parts(score, score.gameObject, "addFunsNum", "closeButton");
-        GameObject[] stars = { DanceKit.Child(score.gameObject, "1"), DanceKit.Child(score.gameObject, "2"), DanceKit.Child(score.gameObject, "3") };
-        DanceKit.Set(score, "m_Stars", stars);
-        DanceKit.Button<CCButton>(score.gameObject, GameButtonID.Popup_Close);
-        PartyBouquesePanel prize = DanceKit.Asleep<PartyBouquesePanel>(m_Root, "Prize");
-        DanceKit.Set(party, "bouquesePanel", prize);
-        DanceKit.Parts(prize, prize.gameObject, "floorPanel", "guideHand", "guideTarge", "flowerButton");
+        PartyScoreControl score = SceneKit.Asleep<PartyScoreControl>(m_Root, "Score");
+        SceneKit.Set(party, "scoreControl", score);
+        SceneKit.Parts(score, score.gameObject, "addFunsNum", "closeButton");
+        GameObject[] stars = { SceneKit.Child(score.gameObject, "1"), SceneKit.Child(score.gameObject, "2"), SceneKit.Child(score.gameObject, "3") };
+        SceneKit.Set(score, "m_Stars", stars);
+        SceneKit.Button<CCButton>(score.gameObject, GameButtonID.Popup_Close);
+        PartyBouquesePanel prize = SceneKit.Asleep<PartyBouquesePanel>(m_Root, "Prize");
+        SceneKit.Set(party, "bouquesePanel", prize);
+        SceneKit.Parts(prize, prize.gameObject, "floorPanel", "guideHand", "guideTarge", "flowerButton");
         FlowerDragButton flower = prize.transform.Find("flowerButton").GetComponent<FlowerDragButton>();
         flower.gameObject.AddComponent<Image>();
         flower.transform.localPosition = new Vector3(300, -200, 0);
-        DanceKit.Set(prize, "flower", flower.gameObject);
-        DanceKit.Set(prize, "guideHandSprite", new Sprite[1]);
-        DanceKit.Set(prize, "animSpeed", 10f);
+        SceneKit.Set(prize, "flower", flower.gameObject);
+        SceneKit.Set(prize, "guideHandSprite", new Sprite[1]);
+        SceneKit.Set(prize, "animSpeed", 10f);
         prize.gameObject.SetActive(true);
 
         DesignDance(0, 1, 2, 1);
@@ -279,15 +276,15 @@ public class PartyTests : GameTest
         Click(GameButtonID.Party_ShowVideo);
         DanceKit.Seconds(1);
         Assert.True(PartyData.Instance.isPlayingRecord);
-        DanceKit.Click(GameObject.Find("VotingStar2").GetComponent<CCButton>());
+        SceneKit.Click(GameObject.Find("VotingStar2").GetComponent<CCButton>());
         DanceKit.Seconds(30);
 
         Assert.Equal(DanceStep.ShowFinalScore, PartyData.Instance.curDanceStep);
         Assert.Equal(new[] { true, true, false }, stars.Select(s => s.transform.localScale == Vector3.one));
         Assert.Contains("332", score.GetComponentInChildren<Text>().text);
-        DanceKit.Click(score.GetComponentInChildren<CCButton>());
+        SceneKit.Click(score.GetComponentInChildren<CCButton>());
         DanceKit.Seconds(1);
-        DanceKit.Click(UnityEngine.Object.FindObjectOfType<CCPopupView>().GetComponentInChildren<CCButton>());
+        SceneKit.Click(UnityEngine.Object.FindObjectOfType<CCPopupView>().GetComponentInChildren<CCButton>());
         DanceKit.Seconds(2);
         Assert.Equal(DanceStep.GetPride, PartyData.Instance.curDanceStep);
         PointerEventData drag = new PointerEventData(EventSystem.current) { position = GameMainController.UICamera.WorldToScreenPoint(prize.transform.position) };

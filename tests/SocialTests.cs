@@ -6,17 +6,11 @@ using Xunit;
 
 public class SocialTests : GameTest
 {
-    private readonly List<string> m_Log = new List<string>();
+    private readonly List<string> m_Log = new LogTap().Lines;
 
     public SocialTests()
     {
-        Application.logMessageReceived += OnLog;
-        StoreScene.Prefab<AppModalView>(PlayerKey.Store_NoInternet);
-    }
-
-    private void OnLog(string message, string stackTrace, LogType type)
-    {
-        m_Log.Add(message);
+        SceneKit.Prefab<AppModalView>(PlayerKey.Store_NoInternet);
     }
 
     private static void RateUsConfig(int threshold, int coolDown)
@@ -53,7 +47,7 @@ public class SocialTests : GameTest
     public void RateUsCommandOpensThePopupThenClosesAtOnceDuringTheCoolDown()
     {
         RateUsConfig(5, 60);
-        StoreScene.Prefab<AppModalView>(PlayerKey.RateUsPopup);
+        SceneKit.Prefab<AppModalView>(PlayerKey.RateUsPopup);
         int closes = 0;
         Get<GameCloseRateUsSignal>().AddListener(() => closes++);
 

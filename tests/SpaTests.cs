@@ -18,63 +18,62 @@ public class SpaTests : GameTest
 
     private void OpenScene()
     {
-        BeautyKit.Bride();
+        SceneKit.RegisterCharacters();
         foreach (SpaCategory step in SpaData.GetCategory())
         {
-            BeautyKit.Paint(step.GetMaskName(), Cream);
+            SceneKit.Paint(step.GetMaskName(), Cream);
         }
-        GameObject tab = BeautyKit.Prefab("spa_category");
+        GameObject tab = SceneKit.Prefab("spa_category");
         SpaCategoryButton tabButton = tab.AddComponent<SpaCategoryButton>();
-        BeautyKit.Set(tabButton, "m_icon", tab.AddComponent<Image>());
-        BeautyKit.Set(tabButton, "m_FinishedObj", BeautyKit.Child(tab, "finished"));
-        BeautyKit.Prefab("particle_spa_face");
-        BeautyKit.Prefab("spa_plant/nosestrip").AddComponent<SpaNosestripControl>();
-        GameObject tray = BeautyKit.Prefab("tray");
+        SceneKit.Set(tabButton, "m_icon", tab.AddComponent<Image>());
+        SceneKit.Set(tabButton, "m_FinishedObj", SceneKit.Child(tab, "finished"));
+        SceneKit.Prefab("particle_spa_face");
+        SceneKit.Prefab<SpaNosestripControl>("spa_plant/nosestrip");
+        GameObject tray = SceneKit.Prefab("tray");
         SpaTrayView trayView = tray.AddComponent<SpaTrayView>();
-        BeautyKit.Set(trayView, "m_Icons", new[] { tray.transform, tray.transform });
-        GameObject mask = BeautyKit.Prefab("spa_plant/mask");
-        BeautyKit.Set(mask.AddComponent<SpaMaskControl>(), "m_TrayPrefab", trayView);
-        BeautyKit.Child<SpaPasteButton>(mask, "cucumber0");
-        BeautyKit.Child<SpaPasteButton>(mask, "cucumber1");
+        SceneKit.Set(trayView, "m_Icons", new[] { tray.transform, tray.transform });
+        GameObject mask = SceneKit.Prefab("spa_plant/mask");
+        SceneKit.Set(mask.AddComponent<SpaMaskControl>(), "m_TrayPrefab", trayView);
+        SceneKit.Child<SpaPasteButton>(mask, "cucumber0");
+        SceneKit.Child<SpaPasteButton>(mask, "cucumber1");
         Get<SpaCategorySignal>().AddListener(m_Steps.Add);
         Get<ProcessBarAddSignal>().AddListener(m_Stars.Add);
 
-        GameObject root = new GameObject("SpaScene");
-        root.SetActive(false);
-        BeautyKit.Cameras(root);
-        SpaSceneManager scene = root.AddComponent<SpaSceneManager>();
-        m_Next = BeautyKit.Child<SceneNextButton>(root, "next");
+        SpaSceneManager scene = SceneKit.Asleep<SpaSceneManager>(null, "SpaScene");
+        GameObject root = scene.gameObject;
+        SceneKit.Cameras(root);
+        m_Next = SceneKit.Child<SceneNextButton>(root, "next");
         m_Next.ButtonID = GameButtonID.Scene_Next;
-        BeautyKit.Set(scene, "m_NextSceneButton", m_Next);
-        m_Nozzle = BeautyKit.Child<GameSpaNozzleItemView>(root, "nozzle");
+        SceneKit.Set(scene, "m_NextSceneButton", m_Next);
+        m_Nozzle = SceneKit.Child<GameSpaNozzleItemView>(root, "nozzle");
         m_Nozzle.transform.localPosition = new Vector3(4, -3, 1);
-        BeautyKit.Set(m_Nozzle, "m_Collider", m_Nozzle.gameObject.AddComponent<SphereCollider>());
-        BeautyKit.Set(scene, "m_NozzleView", m_Nozzle);
-        SpaCharacterControl character = BeautyKit.Child<SpaCharacterControl>(root, "character");
-        BeautyKit.Set(character, "m_PimpleGuide", Guide(character.gameObject, 7));
-        BeautyKit.Set(character, "m_PouchGuide", Guide(character.gameObject, 2));
-        SpaPlantControl plant = BeautyKit.Child<SpaPlantControl>(root, "plant");
+        SceneKit.Set(m_Nozzle, "m_Collider", m_Nozzle.gameObject.AddComponent<SphereCollider>());
+        SceneKit.Set(scene, "m_NozzleView", m_Nozzle);
+        SpaCharacterControl character = SceneKit.Child<SpaCharacterControl>(root, "character");
+        SceneKit.Set(character, "m_PimpleGuide", Guide(character.gameObject, 7));
+        SceneKit.Set(character, "m_PouchGuide", Guide(character.gameObject, 2));
+        SpaPlantControl plant = SceneKit.Child<SpaPlantControl>(root, "plant");
         plant.nozzle = m_Nozzle;
-        BeautyKit.Set(plant, "m_mask", BeautyKit.Child(plant.gameObject, "mask"));
-        SpaParticleControl particles = BeautyKit.Child<SpaParticleControl>(root, "particles");
+        SceneKit.Set(plant, "m_mask", SceneKit.Child(plant.gameObject, "mask"));
+        SpaParticleControl particles = SceneKit.Child<SpaParticleControl>(root, "particles");
         particles.gameObject.AddComponent<Camera>().enabled = false;
         foreach (string field in new[] { "m_pimple", "m_Steam", "m_Perfume" })
         {
-            BeautyKit.Set(particles, field, BeautyKit.Child<ParticleSystem>(particles.gameObject, field));
+            SceneKit.Set(particles, field, SceneKit.Child<ParticleSystem>(particles.gameObject, field));
         }
-        m_UI = BeautyKit.Child<SpaCategoryControl>(root, "ui");
-        BeautyKit.Set(m_UI, "m_CategoryScroll", BeautyKit.Scroll(m_UI.gameObject, "categories"));
-        BeautyKit.Set(m_UI, "m_NozzleView", m_Nozzle);
-        BeautyKit.Set(m_UI, "m_NextSceneButton", m_Next);
-        BeautyKit.Set(m_UI, "m_PlantControl", plant);
-        BeautyKit.ProcessBar(root);
+        m_UI = SceneKit.Child<SpaCategoryControl>(root, "ui");
+        SceneKit.Set(m_UI, "m_CategoryScroll", SceneKit.Scroll(m_UI.gameObject, "categories"));
+        SceneKit.Set(m_UI, "m_NozzleView", m_Nozzle);
+        SceneKit.Set(m_UI, "m_NextSceneButton", m_Next);
+        SceneKit.Set(m_UI, "m_PlantControl", plant);
+        SceneKit.ProcessBar(root);
         BeautyKit.Open(GameSceneID.Spa, root);
     }
 
     private static SpaGuide Guide(GameObject parent, int icons)
     {
-        SpaGuide guide = BeautyKit.Child<SpaGuide>(parent, "guide");
-        BeautyKit.Set(guide, "m_Icons", Enumerable.Range(0, icons).Select(i => BeautyKit.Child(guide.gameObject, "icon" + i)).ToList());
+        SpaGuide guide = SceneKit.Child<SpaGuide>(parent, "guide");
+        SceneKit.Set(guide, "m_Icons", Enumerable.Range(0, icons).Select(i => SceneKit.Child(guide.gameObject, "icon" + i)).ToList());
         return guide;
     }
 
@@ -152,7 +151,7 @@ public class SpaTests : GameTest
         Stroke(new[] { Middle }, 70);
 
         Assert.Equal(SpaData.GetCategory().Concat(new[] { SpaCategory.Perfume }), m_Steps);
-        Assert.All(BeautyKit.Buttons<SpaCategoryButton>(BeautyKit.Get<CCScrollControl>(m_UI, "m_CategoryScroll")), b => Assert.True(b.IsFinished()));
+        Assert.All(SceneKit.Buttons<SpaCategoryButton>(SceneKit.Get<CCScrollControl>(m_UI, "m_CategoryScroll")), b => Assert.True(b.IsFinished()));
         Assert.Equal(Enumerable.Repeat(13, 8), m_Stars);
         Assert.Equal(Color.white, Face(spot));
         Assert.Equal(0f, Face(washed, "_DetailTex1").a);
@@ -167,7 +166,7 @@ public class SpaTests : GameTest
     {
         OpenScene();
         Cleanse();
-        BeautyKit.Buttons<SpaCategoryButton>(BeautyKit.Get<CCScrollControl>(m_UI, "m_CategoryScroll"))[0].OnPointerClick(null);
+        SceneKit.Buttons<SpaCategoryButton>(SceneKit.Get<CCScrollControl>(m_UI, "m_CategoryScroll"))[0].OnPointerClick(null);
         Frames(30);
         Cleanse();
 

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using TabTale;
 using TabTale.Zenmenia;
 using UnityEngine;
@@ -7,91 +6,22 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Builds the few objects the store jobs touch: popup prefabs under their Resources names (an active
-/// root under an inactive holder, so it wakes when instantiated, as a prefab asset does), and scene
-/// views with their serialized fields set as Unity's scene loading would.
+/// What the store jobs add to the scene kit: the mini store, the popups open, the products owned,
+/// and the version and scene the store rules read.
 /// </summary>
 public static class StoreScene
 {
-    public static T Prefab<T>(string path) where T : Component
-    {
-        var holder = new GameObject(path + " asset");
-        holder.SetActive(false);
-        var root = Child(holder, path);
-        Resources.RegisterPrefab(path, root);
-        return root.AddComponent<T>();
-    }
-
-    public static GameObject Child(GameObject parent, string name)
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent.transform);
-        return child;
-    }
-
-    public static T Button<T>(GameObject parent, GameButtonID id) where T : CCButton
-    {
-        T button = Child(parent, id.ToString()).AddComponent<T>();
-        button.ButtonID = id;
-        return button;
-    }
-
-    public static void Set(object target, string field, object value)
-    {
-        Type type = target.GetType();
-        FieldInfo info = null;
-        while (info == null && type != null)
-        {
-            info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            type = type.BaseType;
-        }
-        info.SetValue(target, value);
-    }
-
-    /// <summary>The bride's prefabs that a scene's start loads: the body, bones and basic hair.</summary>
-    public static void RegisterBride()
-    {
-        GameObject girl = Prefab<Animator>("girl_prefabs").gameObject;
-        girl.AddComponent<CCCharacterControl>();
-        CCCharacterBoneControl bone = Child(girl, "Bone").AddComponent<CCCharacterBoneControl>();
-        GameObject pelvis = Child(bone.gameObject, "Bip001 Pelvis");
-        Child(Child(Child(Child(pelvis, "Bip001 Spine"), "Bip001 Spine1"), "Bip001 Spine2"), "Bip001 Neck");
-        Set(bone, "m_MainBone", pelvis);
-        CCCharacterBody body = Prefab<CCCharacterBody>("girl_body");
-        body.m_bodyMeshRenderer = Mesh(body.gameObject);
-        body.m_HeadMeshRenderer = Mesh(body.gameObject);
-        body.m_EyeMeshRenderer = Mesh(body.gameObject);
-        body.m_EyelashMeshRenderer = Mesh(body.gameObject);
-        body.Eye = body.m_EyeMeshRenderer.gameObject;
-        body.EyeBlow = Mesh(body.gameObject).gameObject;
-        foreach (CCDressItemData item in DressData.GetBasicDressData(DressType.Girl))
-        {
-            if (item.category == DressCategory.HairBack || item.category == DressCategory.HairFront)
-            {
-                Mesh(Prefab<Transform>(item.GetDefaultPrefabsPath()).gameObject);
-                Resources.RegisterPrefab(item.GetMaterialPath(0), new ProceduralMaterial(Shader.Find("Standard")));
-            }
-        }
-    }
-
-    private static SkinnedMeshRenderer Mesh(GameObject parent)
-    {
-        SkinnedMeshRenderer renderer = Child(parent, "Mesh").AddComponent<SkinnedMeshRenderer>();
-        renderer.sharedMesh = new Mesh();
-        return renderer;
-    }
-
     /// <summary>The mini store: its scale root, close button and one button object per product.</summary>
     public static MiniStoreManager MiniStore(string popup)
     {
-        MiniStoreManager mini = Prefab<MiniStoreManager>(popup);
-        Set(mini, "m_ScaleRoot", Child(mini.gameObject, "ScaleRoot"));
-        Button<CCButton>(mini.gameObject, GameButtonID.Popup_Close);
+        MiniStoreManager mini = SceneKit.Prefab<MiniStoreManager>(popup);
+        SceneKit.Set(mini, "m_ScaleRoot", SceneKit.Child(mini.gameObject, "ScaleRoot"));
+        SceneKit.Button<CCButton>(mini.gameObject, GameButtonID.Popup_Close);
         foreach (string name in new[] { "AllItems", "HairSalon", "Spa", "CoverShoot", "DancePack", "DanceMove", "DanceTime", "FullVersion" })
         {
-            GameObject button = Child(mini.gameObject, name);
+            GameObject button = SceneKit.Child(mini.gameObject, name);
             button.SetActive(false);
-            Set(mini, "m_" + name, button);
+            SceneKit.Set(mini, "m_" + name, button);
         }
         return mini;
     }
@@ -104,8 +34,7 @@ public static class StoreScene
     /// <summary>Records the named products (comma-separated) in the inventory, as a purchase would.</summary>
     public static void Own(string products)
     {
-        var inventory = ((strange.extensions.context.impl.CrossContext)strange.extensions.context.impl.Context.firstContext)
-            .injectionBinder.GetInstance<InventoryStateModel>();
+        var inventory = GameTest.Get<InventoryStateModel>();
         foreach (string name in products.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
         {
             inventory.SetQuantity(StoreData.Instance.GetProductKey((GameProductID)Enum.Parse(typeof(GameProductID), name)), 1);
@@ -115,8 +44,7 @@ public static class StoreScene
     public static void Version(GPType type, GameSceneID scene)
     {
         GameData.Instance.CurGpType = type;
-        GameData.Instance.SetCurSceneID(GameSceneID.Map);
-        GameData.Instance.SetCurSceneID(scene);
+        SceneKit.Enter(scene, GameSceneID.Map);
         GameData.Instance.ClearRvRelease();
         StarData.Instance.Clear();
         SceneLockManager.ClearShowTime();
@@ -132,7 +60,7 @@ public class StoreTests : GameTest, IDisposable
     {
         StoreScene.Version(GPType.Default, GameSceneID.Map);
         m_Inventory = Get<InventoryStateModel>();
-        StoreScene.Prefab<AppModalView>(PlayerKey.Store_NoInternet);
+        SceneKit.Prefab<AppModalView>(PlayerKey.Store_NoInternet);
     }
 
     public new void Dispose()
@@ -143,14 +71,14 @@ public class StoreTests : GameTest, IDisposable
 
     private MainStoreManager OpenMainStore(string popup)
     {
-        MainStoreManager store = StoreScene.Prefab<MainStoreManager>(popup);
-        StoreScene.Set(store, "m_PosLeftBottom", StoreScene.Child(store.gameObject, "LeftBottom"));
-        StoreScene.Set(store, "m_ScaleRoot", StoreScene.Child(store.gameObject, "ScaleRoot"));
-        StoreScene.Button<CCButton>(store.gameObject, GameButtonID.Store_Restore);
-        StoreScene.RegisterBride();
+        MainStoreManager store = SceneKit.Prefab<MainStoreManager>(popup);
+        SceneKit.Set(store, "m_PosLeftBottom", SceneKit.Child(store.gameObject, "LeftBottom"));
+        SceneKit.Set(store, "m_ScaleRoot", SceneKit.Child(store.gameObject, "ScaleRoot"));
+        SceneKit.Button<CCButton>(store.gameObject, GameButtonID.Store_Restore);
+        SceneKit.RegisterCharacters();
         var scene = new GameObject("Scene");
         scene.AddComponent<CCSceneBase>();
-        CCButton button = StoreScene.Button<CCButton>(scene, GameButtonID.ItemStore);
+        CCButton button = SceneKit.Button<CCButton>(scene, GameButtonID.ItemStore);
         Frames(2);
         button.OnPointerClick(null);
         Frames(20);
@@ -159,14 +87,13 @@ public class StoreTests : GameTest, IDisposable
 
     private static T ItemButton<T>(GameProductID product) where T : StoreItemButton
     {
-        var go = new GameObject("Buy");
-        go.SetActive(false);
-        T button = go.AddComponent<T>();
+        T button = SceneKit.Asleep<T>(null, "Buy");
+        GameObject go = button.gameObject;
         button.ProductID = product;
-        StoreScene.Set(button, "price", StoreScene.Child(go, "Price").AddComponent<Text>());
+        SceneKit.Set(button, "price", SceneKit.Child<Text>(go, "Price"));
         if (button is StoreItemNoadsButton)
         {
-            StoreScene.Set(button, "m_ItemName", StoreScene.Child(go, "Name").AddComponent<Text>());
+            SceneKit.Set(button, "m_ItemName", SceneKit.Child<Text>(go, "Name"));
         }
         go.SetActive(true);
         Frames(1);
@@ -318,10 +245,10 @@ public class StoreTests : GameTest, IDisposable
     public void SpecialOfferSellsTheGroupsFullVersion(GPType group, GameProductID product)
     {
         GameData.Instance.CurGpType = group;
-        SpecialOfferPopup offer = StoreScene.Prefab<SpecialOfferPopup>("store_fullversion");
-        StoreItemButton buy = StoreScene.Button<StoreItemButton>(offer.gameObject, GameButtonID.Store_Btn);
-        StoreScene.Set(buy, "price", StoreScene.Child(buy.gameObject, "Price").AddComponent<Text>());
-        StoreScene.Set(offer, "buyButton", buy);
+        SpecialOfferPopup offer = SceneKit.Prefab<SpecialOfferPopup>("store_fullversion");
+        StoreItemButton buy = SceneKit.Button<StoreItemButton>(offer.gameObject, GameButtonID.Store_Btn);
+        SceneKit.Set(buy, "price", SceneKit.Child<Text>(buy.gameObject, "Price"));
+        SceneKit.Set(offer, "buyButton", buy);
 
         Get<GameMainController>().ShowPopup("store_fullversion");
         Frames(2);
@@ -333,9 +260,9 @@ public class StoreTests : GameTest, IDisposable
     public void PartyLimitShowsTheStarsAndClosesOnPurchase()
     {
         StarData.Instance.CurStar = 1;
-        PartyLimitPopupControl limit = StoreScene.Prefab<PartyLimitPopupControl>(PlayerKey.Party_EnterLimit);
-        StoreScene.Set(limit, "m_StarText", StoreScene.Child(limit.gameObject, "Stars").AddComponent<Text>());
-        StoreScene.Set(limit, "m_Starbar", StoreScene.Child(limit.gameObject, "Bar").AddComponent<Image>());
+        PartyLimitPopupControl limit = SceneKit.Prefab<PartyLimitPopupControl>(PlayerKey.Party_EnterLimit);
+        SceneKit.Set(limit, "m_StarText", SceneKit.Child<Text>(limit.gameObject, "Stars"));
+        SceneKit.Set(limit, "m_Starbar", SceneKit.Child<Image>(limit.gameObject, "Bar"));
 
         Get<GameMainController>().ShowPopup(PlayerKey.Party_EnterLimit);
         Frames(2);

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using TabTale;
 using TabTale.Zenmenia;
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,26 +16,25 @@ public class VideoTests : GameTest
 
     private void ShowRanking()
     {
-        GameObject root = new GameObject("Rank");
-        root.SetActive(false);
-        m_Rank = root.AddComponent<RankPopControl>();
-        DanceKit.Parts(m_Rank, root, "m_ScrollRect", "m_Particle", "m_StartPosTrans", "m_ScaleRoot", "m_ScaleMask", "m_Mask");
-        DanceKit.Set(m_Rank, "m_CloseButton", DanceKit.Button<CCButton>(root, GameButtonID.Popup_Close));
+        m_Rank = SceneKit.Asleep<RankPopControl>(null, "Rank");
+        GameObject root = m_Rank.gameObject;
+        SceneKit.Parts(m_Rank, root, "m_ScrollRect", "m_Particle", "m_StartPosTrans", "m_ScaleRoot", "m_ScaleMask", "m_Mask");
+        SceneKit.Set(m_Rank, "m_CloseButton", SceneKit.Button<CCButton>(root, GameButtonID.Popup_Close));
         GameObject scroll = root.transform.Find("m_ScrollRect").gameObject;
         scroll.AddComponent<ScrollRect>();
-        GridLayoutGroup grid = DanceKit.Child<GridLayoutGroup>(scroll, "Grid");
+        GridLayoutGroup grid = SceneKit.Child<GridLayoutGroup>(scroll, "Grid");
         grid.cellSize = new Vector2(600, 80);
-        DanceKit.Set(m_Rank, "m_ItemGrid", grid);
-        GameObject holder = DanceKit.Child(null, "Rows");
+        SceneKit.Set(m_Rank, "m_ItemGrid", grid);
+        GameObject holder = SceneKit.Child(null, "Rows");
         holder.SetActive(false);
-        RankItemButton row = DanceKit.Button<RankItemButton>(holder, GameButtonID.None);
-        DanceKit.Parts(row, row.gameObject, "m_HeadIcon", "m_NameText", "m_Score", "m_NewIcon");
+        RankItemButton row = SceneKit.Button<RankItemButton>(holder, GameButtonID.None);
+        SceneKit.Parts(row, row.gameObject, "m_HeadIcon", "m_NameText", "m_Score", "m_NewIcon");
         foreach (GameButtonID id in new[] { GameButtonID.Rank_Morph_Enter, GameButtonID.Morph_Name, GameButtonID.Rank_Video })
         {
-            DanceKit.Button<CCButton>(row.gameObject, id);
+            SceneKit.Button<CCButton>(row.gameObject, id);
         }
-        RankNumber number = DanceKit.Child<RankNumber>(row.gameObject, "Number");
-        DanceKit.Parts(number, number.gameObject, "m_Number_01", "m_Number_02", "m_Number_03");
+        RankNumber number = SceneKit.Child<RankNumber>(row.gameObject, "Number");
+        SceneKit.Parts(number, number.gameObject, "m_Number_01", "m_Number_02", "m_Number_03");
         for (int i = 1; i <= 100; i++)
         {
             RankItemButton copy = UnityEngine.Object.Instantiate(row);
@@ -88,17 +86,17 @@ public class VideoTests : GameTest
     [Fact]
     public void BrideIsRenamedFromHerRankingRow()
     {
-        FacemorphNameControl popup = DanceKit.Prefab("FaceMorphNamePop").AddComponent<FacemorphNameControl>();
-        DanceKit.Parts(popup, popup.gameObject, "m_TextName");
-        DanceKit.Button<CCButton>(popup.gameObject, GameButtonID.Popup_Sure);
+        FacemorphNameControl popup = SceneKit.Prefab<FacemorphNameControl>("FaceMorphNamePop");
+        SceneKit.Parts(popup, popup.gameObject, "m_TextName");
+        SceneKit.Button<CCButton>(popup.gameObject, GameButtonID.Popup_Sure);
         ShowRanking();
 
         RankItemButton player = Row(r => Shown(r, "m_NameText") == GameData.DefaultCharacterName);
-        DanceKit.Click(Part(player, GameButtonID.Morph_Name));
+        SceneKit.Click(Part(player, GameButtonID.Morph_Name));
         Frames(30);
         popup = UnityEngine.Object.FindObjectOfType<FacemorphNameControl>();
         popup.GetComponentInChildren<InputField>().text = "Lily Rose";
-        DanceKit.Click(Part(popup, GameButtonID.Popup_Sure));
+        SceneKit.Click(Part(popup, GameButtonID.Popup_Sure));
         Frames(30);
 
         Assert.Equal("Lily Rose", Get<GameRecordStateModel>().GetString(PlayerKey.CharacterName));
@@ -112,12 +110,12 @@ public class VideoTests : GameTest
         ShowRanking();
         RecordVideoData top = VideoData.Instance.AllVideosData.rankVideoData[0];
 
-        DanceKit.Click(Part(Row(r => r.Index == 1), GameButtonID.Rank_Video));
+        SceneKit.Click(Part(Row(r => r.Index == 1), GameButtonID.Rank_Video));
         Frames(10);
         Assert.True(PartyData.Instance.isPlayingRecord);
         Assert.Equal(8, GameObject.Find("environmentParent_New").GetComponentsInChildren<CCCharacterControl>().Length);
         Assert.EndsWith(top.showName, video.randomNameTxt.text);
-        DanceKit.Click(video.votingStars[1].GetComponent<CCButton>());
+        SceneKit.Click(video.votingStars[1].GetComponent<CCButton>());
         DanceKit.Seconds(20);
 
         Assert.Equal(new[] { true, true, false }, video.votingStars.Select(s => s.transform.GetChild(0).localScale == Vector3.one));
@@ -143,13 +141,13 @@ public class VideoTests : GameTest
         VideoData.Instance.AllVideosData.myDanceVideoData.Add(mine);
         VideoData.Instance.SaveNewVideosData();
         DanceKit.VideoPlayer();
-        ShowMyRecordVideoManager player = DanceKit.Asleep<ShowMyRecordVideoManager>(null, "MyVideos");
-        DanceKit.Parts(player, player.gameObject, "hideTargetParent", "transitionParent", "videoUIPanel");
-        DanceKit.Set(player, "backButton", DanceKit.Button<CCButton>(player.gameObject, GameButtonID.Popup_Close));
-        DanceKit.Set(player, "pauseButton", DanceKit.Button<CCButton>(player.gameObject, GameButtonID.None));
-        DanceKit.Set(player, "pauseButtonSprite", new Sprite[2]);
-        ShowRecordVideoItemView item = DanceKit.Child<ShowRecordVideoItemView>(player.hideTargetParent, "Item");
-        DanceKit.Parts(item, item.gameObject, "targetPreviwImage", "titleContentText", "fansNumText", "newTagObj");
+        ShowMyRecordVideoManager player = SceneKit.Asleep<ShowMyRecordVideoManager>(null, "MyVideos");
+        SceneKit.Parts(player, player.gameObject, "hideTargetParent", "transitionParent", "videoUIPanel");
+        SceneKit.Set(player, "backButton", SceneKit.Button<CCButton>(player.gameObject, GameButtonID.Popup_Close));
+        SceneKit.Set(player, "pauseButton", SceneKit.Button<CCButton>(player.gameObject, GameButtonID.None));
+        SceneKit.Set(player, "pauseButtonSprite", new Sprite[2]);
+        ShowRecordVideoItemView item = SceneKit.Child<ShowRecordVideoItemView>(player.hideTargetParent, "Item");
+        SceneKit.Parts(item, item.gameObject, "targetPreviwImage", "titleContentText", "fansNumText", "newTagObj");
         player.gameObject.SetActive(true);
 
         item.InitUI(mine);
