@@ -1,37 +1,10 @@
 // Replacement for the publisher framework's AchievementsConfigModel (the framework's configuration database is not available here).
-using System.Collections.Generic;
-using LitJson;
 
-/// <summary>
-/// The game-service id of each achievement, by the name the game uses. Rows ({"name": ..., "id":
-/// ...}) come from whoever loads the configuration (the host or a test) through AddRow.
-/// </summary>
-public class AchievementsConfigModel
+/// <summary>The game-service id of each achievement, by the name the game uses.</summary>
+public class AchievementsConfigModel : NamedIdConfigModel
 {
-    private readonly Dictionary<string, string> m_Ids = new Dictionary<string, string>();
-
-    public void AddRow(string json)
-    {
-        JsonData row = ConfigRows.ParseObject(json, "AchievementsConfigModel");
-        if (row == null)
-        {
-            return;
-        }
-        string name = ConfigRows.GetString(row, "name");
-        if (!string.IsNullOrEmpty(name))
-        {
-            m_Ids[name] = ConfigRows.GetString(row, "id");
-        }
-    }
-
-    /// <summary>The achievement's id; empty when the configuration has no such achievement.</summary>
     public string GetAchievementId(string name)
     {
-        string id;
-        if (name != null && m_Ids.TryGetValue(name, out id) && id != null)
-        {
-            return id;
-        }
-        return string.Empty;
+        return GetId(name);
     }
 }
