@@ -150,7 +150,7 @@ public class VideoTests : GameTest
         SceneKit.Parts(item, item.gameObject, "targetPreviwImage", "titleContentText", "fansNumText", "newTagObj");
         player.gameObject.SetActive(true);
 
-        item.InitUI(mine);
+        typeof(ShowRecordVideoItemView).GetMethod("InitUI", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(item, new object[] { mine });
         Frames(2);
         Assert.Equal(64, item.targetPreviwImage.texture.width);
         Assert.Equal((mine.likesNum + 121).ToString(), item.fansNumText.text);

@@ -69,7 +69,7 @@ namespace TabTale.Zenmenia
 				/// <summary>
 				/// 初始化UI相关数据(目标数据共享)
 				/// </summary>
-				public void InitUI (RecordVideoData videoData)
+				private void InitUI (RecordVideoData videoData)
 				{
 						// 保存视频数据
 						this.targetVideoData = videoData;
