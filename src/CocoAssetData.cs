@@ -4,7 +4,4 @@
 /// </summary>
 public class CocoAssetData
 {
-    public CocoAssetData()
-    {
-    }
 }

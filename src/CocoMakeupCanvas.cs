@@ -38,8 +38,6 @@ internal class CocoMakeupCanvas
 
     public int Width { get { return m_Width; } }
 
-    public int Height { get { return m_Height; } }
-
     public Color[] Pixels { get { return m_Pixels; } }
 
     public bool IsDirty { get { return m_DirtyXMax >= m_DirtyXMin && m_DirtyYMax >= m_DirtyYMin; } }

@@ -9,8 +9,4 @@ public class GridInfo
     public RectOffset padding = new RectOffset(0, 0, 0, 0);
     public Vector2 cellSize = new Vector2(100f, 100f);
     public Vector2 spacing = Vector2.zero;
-
-    public GridInfo()
-    {
-    }
 }

@@ -13,8 +13,6 @@ public class SceneCountData
 
     private readonly Dictionary<GameSceneID, int> m_Counts = new Dictionary<GameSceneID, int>();
 
-    public SceneCountData() { }
-
     public void Add(GameSceneID sceneID)
     {
         int count = Get(sceneID) + 1;

@@ -10,7 +10,6 @@ namespace strange.extensions.command.api
 {
     public interface ICommand
     {
-        void Execute();
     }
 
     public interface ICommandBinding
@@ -30,26 +29,8 @@ namespace strange.extensions.command.impl
     /// <summary>A command: made and injected anew for each dispatch of its signal, then executed.</summary>
     public class Command : ICommand
     {
-        public bool retain { get; private set; }
-        public bool cancelled { get; private set; }
-
         public virtual void Execute()
         {
-        }
-
-        public void Retain()
-        {
-            retain = true;
-        }
-
-        public void Release()
-        {
-            retain = false;
-        }
-
-        public void Fail()
-        {
-            cancelled = true;
         }
     }
 
@@ -97,8 +78,6 @@ namespace strange.extensions.command.impl
                     var command = (Command)Activator.CreateInstance(commandType);
                     ((Injector)m_InjectionBinder.injector).Inject(command, args);
                     command.Execute();
-                    if (command.cancelled)
-                        break;
                 }
             };
             signal.BaseListener += listener;

@@ -10,7 +10,6 @@ namespace strange.extensions.context.api
 {
     public interface IContext
     {
-        void AddView(object view);
     }
 }
 

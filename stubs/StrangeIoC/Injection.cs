@@ -26,11 +26,8 @@ namespace strange.extensions.injector.api
     {
         IInjector injector { get; }
         IInjectionBinding Bind<T>();
-        IInjectionBinding Bind(Type key);
         void Unbind<T>();
-        void Unbind(Type key);
         T GetInstance<T>();
-        object GetInstance(Type key);
     }
 
     public interface ICrossContextInjectionBinder : IInjectionBinder
@@ -53,7 +50,6 @@ namespace strange.extensions.injector.impl
         internal bool singleton;
         internal bool hasValue;
         internal object value;
-        internal bool crossContext;
 
         public InjectionBinding(Type key)
         {
@@ -80,10 +76,9 @@ namespace strange.extensions.injector.impl
             return this;
         }
 
-        /// <summary>Shares the binding with the other contexts; with one context in the game it only marks it.</summary>
+        /// <summary>Shares the binding with the other contexts; with one context in the game there is nothing to share.</summary>
         public IInjectionBinding CrossContext()
         {
-            crossContext = true;
             return this;
         }
     }

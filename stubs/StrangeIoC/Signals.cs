@@ -74,7 +74,6 @@ namespace strange.extensions.signal.impl
     public class Signal : BaseSignal
     {
         public void AddListener(Action callback) { Add(callback); }
-        public void AddOnce(Action callback) { AddOnceListener(callback); }
         public void RemoveListener(Action callback) { Remove(callback); }
         public void Dispatch() { DispatchToAll(new object[0]); }
     }
@@ -90,15 +89,12 @@ namespace strange.extensions.signal.impl
     public class Signal<T1, T2> : BaseSignal
     {
         public void AddListener(Action<T1, T2> callback) { Add(callback); }
-        public void AddOnce(Action<T1, T2> callback) { AddOnceListener(callback); }
         public void RemoveListener(Action<T1, T2> callback) { Remove(callback); }
         public void Dispatch(T1 type1, T2 type2) { DispatchToAll(new object[] { type1, type2 }); }
     }
 
     public class Signal<T1, T2, T3> : BaseSignal
     {
-        public void AddListener(Action<T1, T2, T3> callback) { Add(callback); }
-        public void RemoveListener(Action<T1, T2, T3> callback) { Remove(callback); }
         public void Dispatch(T1 type1, T2 type2, T3 type3) { DispatchToAll(new object[] { type1, type2, type3 }); }
     }
 

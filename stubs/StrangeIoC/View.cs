@@ -7,7 +7,6 @@ namespace strange.extensions.mediation.api
 {
     public interface IView
     {
-        bool registeredWithContext { get; set; }
     }
 }
 

@@ -8,9 +8,5 @@ namespace TabTale
     public interface IBackButtonListener
     {
         bool HandleBackButtonPress();
-
-        void SubscribeToBackButtonEvent();
-
-        void UnSubscribeFromBackButtonEvent();
     }
 }

@@ -24,7 +24,6 @@ namespace TabTale
             public bool muted;
             public bool paused;
             public readonly List<PlayingSound> playing = new List<PlayingSound>();
-            public readonly List<string> played = new List<string>();
         }
 
         private readonly Dictionary<SoundLayer, Layer> m_Layers = new Dictionary<SoundLayer, Layer>();
@@ -38,7 +37,6 @@ namespace TabTale
                 return;
             }
             Layer state = GetLayer(layer);
-            state.played.Add(name);
             if (loop)
             {
                 state.playing.Add(new PlayingSound { name = name, loop = true });
@@ -54,7 +52,6 @@ namespace TabTale
                 return;
             }
             Layer state = GetLayer(layer);
-            state.played.Add(name);
             PlayingSound sound = new PlayingSound { name = name, loop = false };
             if (state.paused)
             {
@@ -147,25 +144,6 @@ namespace TabTale
         public bool IsLayerMuted(SoundLayer layer)
         {
             return GetLayer(layer).muted;
-        }
-
-        /// <summary>For the host and tests: the sounds the layer is playing now (muted ones play silently).</summary>
-        public List<string> GetPlayingSounds(SoundLayer layer)
-        {
-            Layer state = GetLayer(layer);
-            Expire(state);
-            List<string> names = new List<string>();
-            foreach (PlayingSound sound in state.playing)
-            {
-                names.Add(sound.name);
-            }
-            return names;
-        }
-
-        /// <summary>For the host and tests: every sound started on the layer, in order.</summary>
-        public List<string> GetPlayedSounds(SoundLayer layer)
-        {
-            return new List<string>(GetLayer(layer).played);
         }
 
         private Layer GetLayer(SoundLayer layer)

@@ -1,6 +1,4 @@
 // Stand-in for Unity's Animation (legacy animation component; engine not available here).
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     // Nothing is animated. The component records which clip plays: a clip plays from Play or
@@ -8,7 +6,6 @@ namespace UnityEngine
     // Time.time.
     public class Animation : Behaviour
     {
-        private readonly Dictionary<string, AnimationClip> m_Clips = new Dictionary<string, AnimationClip>();
         private bool m_PlayAutomatically = true;
         private string m_Playing;
         private AnimationClip m_PlayingClip;
@@ -24,19 +21,8 @@ namespace UnityEngine
 
         public WrapMode wrapMode { get; set; }
 
-        // Adds a clip under a name, as Unity's AddClip; this is how clips get onto the component here.
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            m_Clips[newName] = clip;
-        }
-
         public AnimationClip GetClip(string name)
         {
-            AnimationClip found;
-            if (name != null && m_Clips.TryGetValue(name, out found))
-            {
-                return found;
-            }
             if (clip != null && clip.name == name)
             {
                 return clip;

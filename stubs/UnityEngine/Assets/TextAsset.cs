@@ -1,16 +1,11 @@
 // Stand-in for Unity's TextAsset (engine not available here).
 namespace UnityEngine
 {
-    // The game's text files are not here, so Resources.Load gives none; the constructor (Unity's
-    // own) lets the host and tests make one and register it with Resources.RegisterPrefab.
+    // The game's text files are not here, so Resources.Load gives none unless one was registered
+    // with Resources.RegisterPrefab.
     public class TextAsset : Object
     {
-        private readonly string m_Text;
-
-        public TextAsset(string text)
-        {
-            m_Text = text ?? string.Empty;
-        }
+        private readonly string m_Text = string.Empty;
 
         public string text { get { return m_Text; } }
     }

@@ -4,7 +4,6 @@ namespace UnityEngine
     /// <summary>Keyboard keys the game names (Unity's values).</summary>
     public enum KeyCode
     {
-        None = 0,
         S = 115,
     }
 }

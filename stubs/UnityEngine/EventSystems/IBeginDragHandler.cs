@@ -4,6 +4,5 @@ namespace UnityEngine.EventSystems
     /// <summary>Receives OnBeginDrag when a drag starts.</summary>
     public interface IBeginDragHandler : IEventSystemHandler
     {
-        void OnBeginDrag(PointerEventData eventData);
     }
 }

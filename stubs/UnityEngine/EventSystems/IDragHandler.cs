@@ -4,6 +4,5 @@ namespace UnityEngine.EventSystems
     /// <summary>Receives OnDrag when the pointer moves while dragging.</summary>
     public interface IDragHandler : IEventSystemHandler
     {
-        void OnDrag(PointerEventData eventData);
     }
 }

@@ -4,6 +4,5 @@ namespace UnityEngine.EventSystems
     /// <summary>Receives OnEndDrag when a drag ends.</summary>
     public interface IEndDragHandler : IEventSystemHandler
     {
-        void OnEndDrag(PointerEventData eventData);
     }
 }

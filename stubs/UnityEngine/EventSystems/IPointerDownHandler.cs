@@ -4,6 +4,5 @@ namespace UnityEngine.EventSystems
     /// <summary>Receives OnPointerDown when the pointer goes down on it.</summary>
     public interface IPointerDownHandler : IEventSystemHandler
     {
-        void OnPointerDown(PointerEventData eventData);
     }
 }

@@ -4,6 +4,5 @@ namespace UnityEngine.EventSystems
     /// <summary>Receives OnPointerUp when the pointer goes up after going down on it.</summary>
     public interface IPointerUpHandler : IEventSystemHandler
     {
-        void OnPointerUp(PointerEventData eventData);
     }
 }

@@ -17,9 +17,6 @@ namespace UnityEngine
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 
-        // Halves go to the even number, as Unity's (Math.Round's default).
-        public static int RoundToInt(float f) { return (int)Math.Round(f); }
-
         public static float Clamp(float value, float min, float max)
         {
             if (value < min)

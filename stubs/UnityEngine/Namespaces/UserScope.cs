@@ -2,12 +2,10 @@
 namespace UnityEngine.SocialPlatforms
 {
     /// <summary>
-    /// Which users a leaderboard query covers (Unity's values). The game imports
+    /// Which users a leaderboard query covers. The game imports
     /// UnityEngine.SocialPlatforms without using a type from it; this is the namespace's one member here.
     /// </summary>
     public enum UserScope
     {
-        Global = 0,
-        FriendsOnly = 1,
     }
 }

@@ -7,21 +7,9 @@ namespace UnityEngine
     // unless a subclass says otherwise), which Raycast tests against.
     public class Collider : Component
     {
-        private bool m_Enabled = true;
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
-
         public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
-            if (!m_Enabled)
-            {
-                return false;
-            }
             Transform t = transform;
             Vector3 localOrigin = t.InverseTransformPoint(ray.origin);
             Vector3 localDir = t.InverseTransformPoint(ray.origin + ray.direction) - localOrigin;

@@ -9,7 +9,6 @@ namespace UnityEngine.UI
     {
         public enum MovementType
         {
-            Unrestricted = 0,
             Elastic = 1,
             Clamped = 2
         }
