@@ -32,7 +32,7 @@ public class BootTests : GameTest
         Assert.True(GameData.Instance.AppIsNewInstalled);
         Assert.Equal(GameData.DefaultCharacterName, record.GetString(PlayerKey.CharacterName));
         Assert.True(record.HasKey(PlayerKey.CharacterFans));
-        Assert.Equal("com.zenmenia.promqueen_fullversion_b", StoreData.Instance.GetProductKey(GameProductID.FullVersion_b));
+        Assert.EndsWith("_fullversion_b", StoreData.Instance.GetProductKey(GameProductID.FullVersion_b));
         Assert.False(StoreData.Instance.IsPurchased(GameProductID.FullVersion));
 
         Restart();

@@ -67,16 +67,16 @@ public class SocialTests : GameTest
     public void SignInLeaderboardAndScoresGoThroughTheSocialService()
     {
         GameMainController main = Get<GameMainController>();
-        Get<LeaderboardConfigModel>().AddRow("{\"name\":\"leaderboard_prom_queen\",\"id\":\"LB_QUEEN\"}");
+        Get<LeaderboardConfigModel>().AddRow("{\"name\":\"leaderboard_fans\",\"id\":\"LB_FANS\"}");
 
         main.ProcessAuthenticateGameCenter();
         Frames(30);
         main.ShowLeaderboard();
-        main.SetLeaderboardScore("leaderboard_prom_queen", 42);
+        main.SetLeaderboardScore("leaderboard_fans", 42);
 
         Assert.DoesNotContain(m_Log, line => line.Contains("sign-in"));
         Assert.True(StoreScene.IsOpen(PlayerKey.Store_NoInternet));
-        Assert.Contains("[SocialService] leaderboard 'LB_QUEEN' score 42 dropped: not signed in", m_Log);
+        Assert.Contains("[SocialService] leaderboard 'LB_FANS' score 42 dropped: not signed in", m_Log);
     }
 
     [Theory]

@@ -42,7 +42,7 @@ namespace TabTale.Zenmenia
         /// <summary>
         /// Name the bride gets until the player names her.
         /// </summary>
-        public const string DefaultCharacterName = "Queen";
+        public const string DefaultCharacterName = "Bride";
 
         /// <summary>
         /// Distinct unlocked play scenes needed before the map may show the rate-us popup.
