@@ -28,8 +28,7 @@ public static class CCCollider
 
     public static bool IsTouchCollider(Camera camera, Collider collider, Vector3 screenPos)
     {
-        RaycastHit hit;
-        return Raycast(camera, collider, screenPos, out hit);
+        return GetHitEnable(collider, screenPos, camera);
     }
 
     /// <summary>

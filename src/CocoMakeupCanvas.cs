@@ -13,6 +13,16 @@ internal class CocoMakeupCanvas
     /// </summary>
     const int MAX_STROKE_STAMPS = 256;
 
+    /// <summary>
+    /// Canvas size when a kit's texture is missing or unreadable.
+    /// </summary>
+    const int DEFAULT_SIZE = 512;
+
+    /// <summary>
+    /// Smallest canvas side, so a tiny source texture still gives room for brush strokes.
+    /// </summary>
+    const int MIN_SIZE = 256;
+
     readonly int m_Width;
     readonly int m_Height;
     readonly Color[] m_Pixels;
@@ -36,7 +46,27 @@ internal class CocoMakeupCanvas
         Fill(fill);
     }
 
+    /// <summary>
+    /// A canvas holding the source picture at the source's size (at least MIN_SIZE a side), or
+    /// DEFAULT_SIZE square when there is no readable source.
+    /// </summary>
+    public static CocoMakeupCanvas FromTexture(Texture2D source)
+    {
+        int width = DEFAULT_SIZE;
+        int height = DEFAULT_SIZE;
+        if (source != null && source.width > 0 && source.height > 0)
+        {
+            width = Math.Max(source.width, MIN_SIZE);
+            height = Math.Max(source.height, MIN_SIZE);
+        }
+        CocoMakeupCanvas canvas = new CocoMakeupCanvas(width, height, Color.white);
+        canvas.Load(new CocoMakeupImage(source));
+        return canvas;
+    }
+
     public int Width { get { return m_Width; } }
+
+    public int Height { get { return m_Height; } }
 
     public Color[] Pixels { get { return m_Pixels; } }
 
@@ -142,7 +172,7 @@ internal class CocoMakeupCanvas
         m_DirtyYMax = -1;
     }
 
-    public void MarkAllDirty()
+    void MarkAllDirty()
     {
         m_DirtyXMin = 0;
         m_DirtyYMin = 0;

@@ -11,16 +11,6 @@ public class CocoMakeupPaintKit
 {
     const string MAIN_TEXTURE = "_MainTex";
 
-    /// <summary>
-    /// Canvas size when the painted material has no readable texture.
-    /// </summary>
-    const int DEFAULT_SIZE = 512;
-
-    /// <summary>
-    /// Smallest canvas side, so a tiny source texture still gives room for brush strokes.
-    /// </summary>
-    const int MIN_SIZE = 256;
-
     Material m_Material;
     string m_PropertyName;
     Texture m_OriginalTexture;
@@ -64,17 +54,9 @@ public class CocoMakeupPaintKit
         string propertyName = string.IsNullOrEmpty(texturePropertyName) ? MAIN_TEXTURE : texturePropertyName;
 
         Texture2D source = material != null ? material.GetTexture(propertyName) as Texture2D : null;
-        int width = DEFAULT_SIZE;
-        int height = DEFAULT_SIZE;
-        if (source != null && source.width > 0 && source.height > 0)
-        {
-            width = System.Math.Max(source.width, MIN_SIZE);
-            height = System.Math.Max(source.height, MIN_SIZE);
-        }
-        CocoMakeupCanvas baseCanvas = new CocoMakeupCanvas(width, height, Color.white);
-        baseCanvas.Load(new CocoMakeupImage(source));
+        CocoMakeupCanvas baseCanvas = CocoMakeupCanvas.FromTexture(source);
         m_BasePixels = baseCanvas.Pixels;
-        Init(material, propertyName, width, height);
+        Init(material, propertyName, baseCanvas.Width, baseCanvas.Height);
     }
 
     public CocoMakeupBrush CurrentBrush { get; set; }

@@ -19,7 +19,7 @@ public class ScreenMaskControl : MonoBehaviour
     // Touch starts on, so the mask starts hidden.
     void Awake()
     {
-        SetTouchEnable(!m_MaskPresent);
+        SetTouchEnable(true);
     }
 
     public void SetTouchEnable(bool enable)

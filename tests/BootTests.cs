@@ -11,25 +11,15 @@ using Xunit;
 public class BootTests : GameTest
 {
     [Fact]
-    public void BootCountsLaunchesInTheRecords()
-    {
-        Assert.NotNull(GameMainController.Instance);
-        Assert.Equal(1, Get<GameRecordStateModel>().GetInt(PlayerKey.UB_LuanchTimes));
-
-        // A second start in the same data folder reads the saved records.
-        Restart();
-        Assert.Equal(2, Get<GameRecordStateModel>().GetInt(PlayerKey.UB_LuanchTimes));
-        Assert.Equal(2, CCBehavior.SessionNumber);
-    }
-
-    [Fact]
-    public void BootStartsTheSessionOnTheSharedGameDataAndTheStoreTable()
+    public void BootStartsTheSessionCountsLaunchesAndReadsTheRecordsOnTheNextStart()
     {
         GameRecordStateModel record = Get<GameRecordStateModel>();
+        Assert.NotNull(GameMainController.Instance);
         Assert.Same(GameData.Instance, Get<GameData>());
         Assert.Same(GameData.Instance, GameMainController.Instance.gameData);
         Assert.Same(record, GameData.Instance.recordStateModel);
         Assert.True(GameData.Instance.AppIsNewInstalled);
+        Assert.Equal(1, record.GetInt(PlayerKey.UB_LuanchTimes));
         Assert.Equal(GameData.DefaultCharacterName, record.GetString(PlayerKey.CharacterName));
         Assert.True(record.HasKey(PlayerKey.CharacterFans));
         Assert.EndsWith("_fullversion_b", StoreData.Instance.GetProductKey(GameProductID.FullVersion_b));
@@ -37,6 +27,8 @@ public class BootTests : GameTest
 
         Restart();
         Assert.False(GameData.Instance.AppIsNewInstalled);
+        Assert.Equal(2, Get<GameRecordStateModel>().GetInt(PlayerKey.UB_LuanchTimes));
+        Assert.Equal(2, CCBehavior.SessionNumber);
     }
 
     [Fact]

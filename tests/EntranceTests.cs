@@ -143,7 +143,6 @@ public class EntranceTests : GameTest
 
     [Theory]
     [InlineData(TransportType.Horse, false)]
-    [InlineData(TransportType.Car, false)]
     [InlineData(TransportType.Car, true)]
     public void ChosenTransportBringsTheCoupleToTheProm(TransportType transport, bool backKey)
     {

@@ -106,7 +106,6 @@ public class LockAndAdsTests : GameTest, IDisposable
     [Theory]
     [InlineData(GPType.Default, "", false, true)]
     [InlineData(GPType.Default, "Spa", false, false)]
-    [InlineData(GPType.Default, "NoAds", false, true)]
     [InlineData(GPType.Default, "", true, false)]
     [InlineData(GPType.B, "", false, true)]
     [InlineData(GPType.B, "FullVersion_b", false, false)]

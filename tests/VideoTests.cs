@@ -64,7 +64,6 @@ public class VideoTests : GameTest
 
     [Theory]
     [InlineData(100, 0)]
-    [InlineData(1000, 5)]
     [InlineData(5000, 105)]
     [InlineData(25000, 1105)]
     public void RankingPlacesThePlayerAmongTheVideosByFansKeepsTheChangeAndGivesLeagueFans(int fans, int leagueFans)

@@ -10,16 +10,6 @@ namespace TabTale.Zenmenia
 	/// </summary>
 	public class CCPaintOneKit
 	{
-		/// <summary>
-		/// Canvas size when the material has no readable texture.
-		/// </summary>
-		const int DEFAULT_SIZE = 512;
-
-		/// <summary>
-		/// Smallest canvas side, so a tiny source texture still gives room for brush strokes.
-		/// </summary>
-		const int MIN_SIZE = 256;
-
 		Material m_Material;
 		string m_PropertyName;
 		Texture m_OriginalTexture;
@@ -32,18 +22,9 @@ namespace TabTale.Zenmenia
 			m_PropertyName = texturePropertyName;
 			m_OriginalTexture = material.GetTexture(texturePropertyName);
 
-			Texture2D source = m_OriginalTexture as Texture2D;
-			int width = DEFAULT_SIZE;
-			int height = DEFAULT_SIZE;
-			if (source != null && source.width > 0 && source.height > 0)
-			{
-				width = System.Math.Max(source.width, MIN_SIZE);
-				height = System.Math.Max(source.height, MIN_SIZE);
-			}
-			m_Canvas = new CocoMakeupCanvas(width, height, Color.white);
-			m_Canvas.Load(new CocoMakeupImage(source));
+			m_Canvas = CocoMakeupCanvas.FromTexture(m_OriginalTexture as Texture2D);
 
-			m_Texture = new Texture2D(width, height, TextureFormat.ARGB32, false);
+			m_Texture = new Texture2D(m_Canvas.Width, m_Canvas.Height, TextureFormat.ARGB32, false);
 			m_Texture.name = texturePropertyName + "_paint";
 			WriteDirty();
 			m_Material.SetTexture(m_PropertyName, m_Texture);

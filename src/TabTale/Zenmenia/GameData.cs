@@ -318,9 +318,9 @@ namespace TabTale.Zenmenia
         /// </summary>
         public string ChangeColorBtnSpriteName(CCDressItemData data, int colorIndex)
         {
-            CCDressItemData colorData = data;
-            colorData.colorIndex = colorIndex;
-            return colorData.GetDressIconPath(string.Empty);
+            // CCDressItemData is a struct: data is the caller's copy, so the caller's item keeps its colour.
+            data.colorIndex = colorIndex;
+            return data.GetDressIconPath(string.Empty);
         }
         #endregion
 

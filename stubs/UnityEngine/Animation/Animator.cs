@@ -3,14 +3,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    // No controller state machine runs here. The animator keeps its parameters, and its current
-    // state is the one last given to Play; that state's normalized time grows by one per second of
-    // Time.time (every state counts as one second long).
+    // No controller state machine runs here. The animator keeps its float parameters (bools and
+    // triggers drive no transition, so they are dropped), and its current state is the one last
+    // given to Play; that state's normalized time grows by one per second of Time.time (every
+    // state counts as one second long).
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-        private readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
-        private readonly HashSet<string> m_Triggers = new HashSet<string>();
         private string m_State = string.Empty;
         private float m_StateStart;
         private float m_StartNormalizedTime;
@@ -35,15 +34,13 @@ namespace UnityEngine
             return new AnimatorStateInfo(m_State, m_StartNormalizedTime + (Time.time - m_StateStart));
         }
 
-        // Triggers stay set: no transition consumes them here.
+        // No transition reads triggers or bools here, so setting them changes nothing.
         public void SetTrigger(string name)
         {
-            m_Triggers.Add(name);
         }
 
         public void SetBool(string name, bool value)
         {
-            m_Bools[name] = value;
         }
 
         public void SetFloat(string name, float value)

@@ -108,7 +108,6 @@ namespace UnityEngine
             SceneManager.ResetScenes();
             Time.ResetTime();
             Input.ResetState();
-            Handheld.ResetState();
             PlayerPrefs.DropCache();
         }
 

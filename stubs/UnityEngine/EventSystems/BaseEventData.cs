@@ -4,11 +4,8 @@ namespace UnityEngine.EventSystems
     /// <summary>Event data that belongs to an EventSystem.</summary>
     public class BaseEventData : AbstractEventData
     {
-        private readonly EventSystem m_EventSystem;
-
         public BaseEventData(EventSystem eventSystem)
         {
-            m_EventSystem = eventSystem;
         }
     }
 }
