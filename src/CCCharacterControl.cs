@@ -184,6 +184,11 @@ public class CCCharacterControl : MonoBehaviour
         if (characterID.GetMorphEnable())
         {
             character.Dress.body.UpdateMorh(saveData.m_MorphData);
+            foreach (var pair in saveData.m_MakeupData.m_SaveDict)
+            {
+                character.Dress.MakeupData.SetItem(pair.Key, pair.Value);
+            }
+            character.Dress.SetMakeup(character.Dress.MakeupData);
         }
         return character;
     }

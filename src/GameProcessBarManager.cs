@@ -293,8 +293,6 @@ public class GameProcessBarManager : TabTale.GameView
 
     IEnumerator StartPlayStar(int allStarProfit)
     {
-        // Pending value accumulates across calls and is never reduced here, so GetUnusedStar
-        // includes everything ever requested.
         NeedAddStatusValue += allStarProfit;
 		if(NeedAddStatusValue<=0)
 			yield break;
@@ -314,6 +312,7 @@ public class GameProcessBarManager : TabTale.GameView
 				staruseValue = allStarProfit - staruseValue*(SceneStarNum-1);
 			maxStarCount--;
 	        CreatDropStar(staruseValue);
+	        NeedAddStatusValue -= staruseValue;
 	        yield return new WaitForSeconds(0.4f);
 		}
 		IsPlayStar = false;

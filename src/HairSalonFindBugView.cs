@@ -39,11 +39,11 @@ public class HairSalonFindBugView : CCPopupView
         base.Start();
 
         CCSound.Play(GameAudioType.Button_Normal);
-        CCDressItemData hairData = m_CharacterManager.MainCharacter.Dress.GetDressItem(DressCategory.Hair);
+        CCDressItemData hairData = m_CharacterManager.MainCharacter.Dress.GetDressItem(DressCategory.HairBack);
 
-        GameObject hairGo = m_CharacterManager.MainCharacter.Dress.GetDressObject(DressCategory.Hair);
+        GameObject hairGo = m_CharacterManager.MainCharacter.Dress.GetDressObject(DressCategory.HairBack);
 
-        Material m = hairGo.GetComponentInChildren<SkinnedMeshRenderer>().material;
+        Material m = hairGo.GetComponentInChildren<SkinnedMeshRenderer>(true).material;
         Color col = m.GetColor("_Discolor");
         // A zero-alpha discolor is normalised to transparent white.
         if (col.a == 0) {

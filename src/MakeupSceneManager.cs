@@ -100,7 +100,6 @@ public class MakeupSceneManager : CCSceneBase
         m_NextButton.Hide();
         m_NextButton.onClick = OnButtonClick;
 
-        LoadMakeupData();
         InitPaintKits();
         foreach (KeyValuePair<MakeupCategoryType, int> pair in m_CharacterControl.Dress.MakeupData.m_SaveDict)
         {
@@ -150,21 +149,6 @@ public class MakeupSceneManager : CCSceneBase
     }
 
     #region init
-
-    /// <summary>
-    /// A bride built from her save has no makeup data of her own yet; it is taken from the save.
-    /// </summary>
-    void LoadMakeupData()
-    {
-        CCCharacterMakeupData makeupData = m_CharacterControl.Dress.MakeupData;
-        if (makeupData.m_SaveDict.Count > 0)
-            return;
-        CCCharacterMakeupData saved = m_CharacterManager.GetCharacterData(m_CharacterControl.CharacterID).m_MakeupData;
-        foreach (KeyValuePair<MakeupCategoryType, int> pair in saved.m_SaveDict)
-        {
-            makeupData.SetItem(pair.Key, pair.Value);
-        }
-    }
 
     /// <summary>
     /// Eyelid, lip and cheek makeup are painted into the face material's three detail textures,

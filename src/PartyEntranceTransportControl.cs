@@ -86,7 +86,7 @@ public class PartyEntranceTransportControl : GameView
         m_CharactrolGirl.gameObject.SetActive(false);
         m_CharactrolGirl.Shadow.gameObject.SetActive(false);
 
-        m_CharactrolBoy = m_CharacterManager.LoadCharacter(GameCharacterID.Boy, m_CharactrolGirl.transform.parent);
+        m_CharactrolBoy = m_CharacterManager.LoadCharacter(GameCharacterID.Boy, null);
 
         m_CharactrolBoy.Animation.SetAnimatorController("PartyEntrance_Boy_animator");
         m_CharactrolBoy.Animation.SetAutoSwithEnable(false);

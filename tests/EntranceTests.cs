@@ -165,9 +165,12 @@ public class EntranceTests : GameTest
         Assert.Equal(transport, PartyEntranceData.Instance.transport);
         Animation arrival = UnityEngine.Object.FindObjectsOfType<Animation>().First(a => a.name == transport.GetPrefabsName());
         Assert.True(arrival.IsPlaying(arrival.clip.name));
-        Transform characters = Get<CCCharacterManager>().transform;
-        Assert.Contains(Enumerable.Range(0, characters.childCount), i => characters.GetChild(i).GetComponent<CCCharacterControl>()?.CharacterID == GameCharacterID.Boy);
+        CCCharacterControl groom = SceneKit.Get<CCCharacterControl>(m_Root.GetComponent<PartyEntranceTransportControl>(), "m_CharactrolBoy");
+        Assert.Null(groom.transform.parent);
         Assert.True(m_ShootButton.gameObject.activeSelf);
+        Application.LoadLevel("Map");
+        Frames(1);
+        Assert.True(groom == null);
     }
 
     [Fact]

@@ -145,9 +145,12 @@ public class HairSalonTests : GameTest
         popup.AddComponent<AppModalView>();
         HairSalonFindBugView bugs = popup.AddComponent<HairSalonFindBugView>();
         bugs.closeBtn = SceneKit.Child<CCButton>(popup, "close");
+        bugs.hair1 = SceneKit.Child<Image>(popup, "hair1");
+        bugs.hair2 = SceneKit.Child<Image>(popup, "hair2");
         for (int i = 1; i <= 4; i++)
         {
-            HairSalonBug1View bug = SceneKit.Child<HairSalonBug1View>(popup, "bug");
+            HairSalonBug1View bug = SceneKit.Asleep<HairSalonBug1View>(popup, "bug");
+            SceneKit.Set(bugs, "bug" + i, bug);
             bug.index = i;
             bug.bugPanel = bugs;
             bug.bug = SceneKit.Child<Image>(bug.gameObject, "image");

@@ -209,7 +209,11 @@ public class MakeupTests : GameTest
         PaintLipstick();
 
         Restart();
-        Assert.Equal(3, Get<CCCharacterManager>().GetCharacterData(GameCharacterID.Girl).m_MakeupData.m_SaveDict[MakeupCategoryType.Lipstick]);
+        SceneKit.RegisterCharacters();
+        CCCharacterManager characters = Get<CCCharacterManager>();
+        characters.InitMainCharacter();
+        characters.SaveCharacterDress(characters.MainCharacter);
+        Assert.Equal(3, characters.GetCharacterData(GameCharacterID.Girl).m_MakeupData.m_SaveDict[MakeupCategoryType.Lipstick]);
         OpenScene();
         Assert.Equal(Color.red, Detail("_DetailTex3"));
     }

@@ -129,7 +129,10 @@ public class SceneFlowTests : GameTest
         Get<SceneProcessSaveSignal>().Dispatch();
         UnityEngine.Object.Destroy(bar.gameObject);
         Frames(1);
-        Assert.Equal(30, Bar().StatusValue);
+        GameProcessBarManager resumed = Bar();
+        Assert.Equal(30, resumed.StatusValue);
+        Frames(450);
+        Assert.Equal(30, resumed.StatusValue);
     }
 
     [Fact]
@@ -184,7 +187,6 @@ public class SceneFlowTests : GameTest
         gate.itemPrefab.AddComponent<RectTransform>();
         gate.itemPrefab.AddComponent<GameAgeGateDragView>();
         SceneKit.Child<Text>(gate.itemPrefab, "Text");
-        new GameObject("DialogCanvas Camera").AddComponent<Camera>();
 
         GameCoverPageManager cover = SceneKit.Asleep<GameCoverPageManager>(null, "CoverPage");
         GameObject root = cover.gameObject;

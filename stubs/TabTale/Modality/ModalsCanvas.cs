@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The canvas that holds the open popups and the mask shown behind masked ones. Made on demand,
-/// as "ModalsCanvas" under a "DialogCanvas" root that survives scene loads.
+/// as "ModalsCanvas" under a "DialogCanvas" root that survives scene loads, beside the popups'
+/// camera, "DialogCanvas Camera".
 /// </summary>
 public class ModalsCanvas : MonoBehaviour
 {
@@ -18,6 +19,10 @@ public class ModalsCanvas : MonoBehaviour
         GameObject root = new GameObject("DialogCanvas");
         root.AddComponent<Canvas>();
         DontDestroyOnLoad(root);
+
+        GameObject cameraObject = new GameObject("DialogCanvas Camera");
+        cameraObject.transform.SetParent(root.transform, false);
+        cameraObject.AddComponent<Camera>();
 
         GameObject canvasObject = new GameObject("ModalsCanvas");
         canvasObject.transform.SetParent(root.transform, false);

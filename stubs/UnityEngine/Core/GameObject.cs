@@ -213,15 +213,15 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T));
         }
 
-        /// <summary>Depth first over this object and its children; only active objects.</summary>
-        public T GetComponentInChildren<T>()
+        /// <summary>Depth first over this object and its children; only active objects unless includeInactive.</summary>
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            return FindInChildren<T>(this);
+            return FindInChildren<T>(this, includeInactive);
         }
 
-        private static T FindInChildren<T>(GameObject go)
+        private static T FindInChildren<T>(GameObject go, bool includeInactive)
         {
-            if (!go.activeInHierarchy)
+            if (!includeInactive && !go.activeInHierarchy)
             {
                 return default(T);
             }
@@ -232,7 +232,7 @@ namespace UnityEngine
             }
             foreach (Transform child in go.transform.m_Children.ToArray())
             {
-                found = FindInChildren<T>(child.m_GameObject);
+                found = FindInChildren<T>(child.m_GameObject, includeInactive);
                 if (found != null)
                 {
                     return found;
