@@ -68,6 +68,36 @@ internal static class DanceKit
         root.SetActive(true);
         return video;
     }
+
+    /// <summary>The map scene opened, with its houses, stars and the my-videos button; returns its root.</summary>
+    public static GameObject OpenMap()
+    {
+        RegisterCharacters();
+        SceneKit.Prefab<Camera>("CharacterSnapshotPrefab");
+        SceneKit.Transition();
+        SceneKit.TalkPrefabs("left_001", "left_002", "left_002_02", "left_003", "left_004", "right_001", "right_002", "right_002_02", "right_003");
+
+        MapSceneManager map = SceneKit.Asleep<MapSceneManager>(null, "Map");
+        GameObject root = map.gameObject;
+        SceneKit.Parts(map, root, "m_MapParent", "m_MoreApp", "m_TopLeft", "m_TopRight", "m_BottomLeft", "m_GuideCircle", "m_FaceGuidePos", "m_FaceButton",
+            "m_TopCanvas", "StoreButton", "forParentButton", "m_FaceMorphIcon", "m_RankText", "Fans");
+        SceneKit.Set(map, "m_FirstProcessMask", SceneKit.Child<Image>(root, "Mask").gameObject);
+        SceneKit.Child(root, "Canvas").tag = "Canvas_UI";
+        GameObject parent = root.transform.Find("m_MapParent").gameObject;
+        MapMoveTool move = parent.AddComponent<MapMoveTool>();
+        SceneKit.Parts(move, parent, "ViewTopleft", "ImageTopleft", "MaxTopleft", "m_NailGuidePos");
+        move.ImageTopleft.localPosition = new Vector3(-200, 0, 0);
+        move.MaxTopleft.localPosition = new Vector3(-300, 0, 0);
+        foreach (GameSceneID id in new[] { GameSceneID.Dress_Girl, GameSceneID.Spa, GameSceneID.MakeUp, GameSceneID.NailSalon, GameSceneID.PartyEntrance })
+        {
+            SceneKit.Set(SceneKit.Button<MapHouseButton>(parent, GameButtonID.None, id.ToString()), "m_SceneID", id);
+        }
+        MapStarManager stars = SceneKit.Child<MapStarManager>(parent, "Stars");
+        SceneKit.Set(stars, "m_Stars", new[] { SceneKit.Child(stars.gameObject, "1"), SceneKit.Child(stars.gameObject, "2"), SceneKit.Child(stars.gameObject, "3") });
+        SceneKit.Button<CCButton>(root, GameButtonID.Map_Video);
+        SceneKit.Open(GameSceneID.Map, root);
+        return root;
+    }
 }
 
 /// <summary>
@@ -103,29 +133,7 @@ public class MapTests : GameTest
 
     private void OpenMap()
     {
-        DanceKit.RegisterCharacters();
-        SceneKit.Prefab<Camera>("CharacterSnapshotPrefab");
-        SceneKit.Transition();
-        SceneKit.TalkPrefabs("left_001", "left_002", "left_002_02", "left_003", "left_004", "right_001", "right_002", "right_002_02", "right_003");
-
-        MapSceneManager map = SceneKit.Asleep<MapSceneManager>(null, "Map");
-        m_Root = map.gameObject;
-        SceneKit.Parts(map, m_Root, "m_MapParent", "m_MoreApp", "m_TopLeft", "m_TopRight", "m_BottomLeft", "m_GuideCircle", "m_FaceGuidePos", "m_FaceButton",
-            "m_TopCanvas", "StoreButton", "forParentButton", "m_FaceMorphIcon", "m_RankText", "Fans");
-        SceneKit.Set(map, "m_FirstProcessMask", SceneKit.Child<Image>(m_Root, "Mask").gameObject);
-        SceneKit.Child(m_Root, "Canvas").tag = "Canvas_UI";
-        GameObject parent = m_Root.transform.Find("m_MapParent").gameObject;
-        MapMoveTool move = parent.AddComponent<MapMoveTool>();
-        SceneKit.Parts(move, parent, "ViewTopleft", "ImageTopleft", "MaxTopleft", "m_NailGuidePos");
-        move.ImageTopleft.localPosition = new Vector3(-200, 0, 0);
-        move.MaxTopleft.localPosition = new Vector3(-300, 0, 0);
-        foreach (GameSceneID id in new[] { GameSceneID.Dress_Girl, GameSceneID.Spa, GameSceneID.MakeUp, GameSceneID.NailSalon, GameSceneID.PartyEntrance })
-        {
-            SceneKit.Set(SceneKit.Button<MapHouseButton>(parent, GameButtonID.None, id.ToString()), "m_SceneID", id);
-        }
-        MapStarManager stars = SceneKit.Child<MapStarManager>(parent, "Stars");
-        SceneKit.Set(stars, "m_Stars", new[] { SceneKit.Child(stars.gameObject, "1"), SceneKit.Child(stars.gameObject, "2"), SceneKit.Child(stars.gameObject, "3") });
-        SceneKit.Open(GameSceneID.Map, m_Root);
+        m_Root = DanceKit.OpenMap();
     }
 
     private Image House(GameSceneID id)

@@ -128,31 +128,45 @@ public class VideoTests : GameTest
         Assert.Equal(top.animOrderIndex, kept.animOrderIndex);
     }
 
-    [Fact]
-    public void MyVideoIsShownPlayedAndDeletedFromItsListItem()
+    private static RecordVideoData SaveMyVideo(int minutesAgo, string preview)
     {
         RecordVideoData mine = RecordVideoData.CreateRandomVideoData();
         mine.isMy = true;
         mine.timeBaseFactor = 60;
-        mine.saveTime = DateTime.Now.AddMinutes(-961).ToString();
-        mine.preViewTexturePath = "videoImage_1";
-        CCLoad.SaveTextureToPersistentDataPath(new Texture2D(64, 48), mine.preViewTexturePath);
+        mine.saveTime = DateTime.Now.AddMinutes(-minutesAgo).ToString();
+        mine.preViewTexturePath = preview;
+        CCLoad.SaveTextureToPersistentDataPath(new Texture2D(64, 48), preview);
         VideoData.Instance.AllVideosData.myDanceVideoData.Add(mine);
         VideoData.Instance.SaveNewVideosData();
+        return mine;
+    }
+
+    [Fact]
+    public void MyVideosAreListedFromTheMapPlayedAndDeletedFromTheirItems()
+    {
+        RecordVideoData first = SaveMyVideo(961, "videoImage_1");
+        RecordVideoData second = SaveMyVideo(4861, "videoImage_2");
         DanceKit.VideoPlayer();
-        ShowMyRecordVideoManager player = SceneKit.Asleep<ShowMyRecordVideoManager>(null, "MyVideos");
+        ShowMyRecordVideoManager player = SceneKit.Prefab<ShowMyRecordVideoManager>("Map_Video");
         SceneKit.Parts(player, player.gameObject, "hideTargetParent", "transitionParent", "videoUIPanel");
         SceneKit.Set(player, "backButton", SceneKit.Button<CCButton>(player.gameObject, GameButtonID.Popup_Close));
         SceneKit.Set(player, "pauseButton", SceneKit.Button<CCButton>(player.gameObject, GameButtonID.None));
         SceneKit.Set(player, "pauseButtonSprite", new Sprite[2]);
-        ShowRecordVideoItemView item = SceneKit.Child<ShowRecordVideoItemView>(player.hideTargetParent, "Item");
-        SceneKit.Parts(item, item.gameObject, "targetPreviwImage", "titleContentText", "fansNumText", "newTagObj");
-        player.gameObject.SetActive(true);
+        SceneKit.Child<ShowRecordVideoListView>(player.hideTargetParent, "List");
+        ShowRecordVideoItemView prefab = SceneKit.Prefab<ShowRecordVideoItemView>("Show/ShowRecordVideoItem");
+        SceneKit.Parts(prefab, prefab.gameObject, "targetPreviwImage", "titleContentText", "fansNumText", "newTagObj");
+        GameObject map = DanceKit.OpenMap();
+        Frames(40);
 
-        typeof(ShowRecordVideoItemView).GetMethod("InitUI", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(item, new object[] { mine });
+        SceneKit.Click(map.GetComponent<MapSceneManager>(), GameButtonID.Map_Video);
         Frames(2);
-        Assert.Equal(64, item.targetPreviwImage.texture.width);
-        Assert.Equal((mine.likesNum + 121).ToString(), item.fansNumText.text);
+        player = UnityEngine.Object.FindObjectOfType<ShowMyRecordVideoManager>();
+        ShowRecordVideoItemView[] items = player.GetComponentsInChildren<ShowRecordVideoItemView>();
+        Assert.Equal(new[] { first, second }, items.Select(i => i.targetVideoData));
+        Assert.Equal(64, items[0].targetPreviwImage.texture.width);
+        Assert.Equal((first.likesNum + 121).ToString(), items[0].fansNumText.text);
+        Assert.Equal((second.likesNum + 181).ToString(), items[1].fansNumText.text);
+        ShowRecordVideoItemView item = items[0];
         item.PlayTargetVideo();
         Frames(80);
         Assert.True(PartyData.Instance.isPlayingRecord);
@@ -166,6 +180,6 @@ public class VideoTests : GameTest
         Frames(1);
         Assert.True(item == null);
         DanceKit.FreshData();
-        Assert.Empty(VideoData.Instance.AllVideosData.myDanceVideoData);
+        Assert.Equal(new[] { second.saveTime }, VideoData.Instance.AllVideosData.myDanceVideoData.Select(v => v.saveTime));
     }
 }

@@ -213,6 +213,18 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T));
         }
 
+        /// <summary>Calls the method of that name, of any access, that takes the value on every script of this object.</summary>
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (Component c in m_Components.ToArray())
+            {
+                if (c is MonoBehaviour && c.IsAlive)
+                {
+                    LifecycleMessages.Call(c, LifecycleMessages.FindMethod(c.GetType(), methodName, new[] { value.GetType() }), new[] { value });
+                }
+            }
+        }
+
         /// <summary>Depth first over this object and its children; only active objects unless includeInactive.</summary>
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
