@@ -19,7 +19,9 @@ public static class FirstScene
         root.AddComponent<CCCharacterManager>();
         root.AddComponent<GamePluginManager>();
         SetSerialized(main, "m_ScreenMask", Child<ScreenMaskControl>(root, "ScreenMask"));
-        SetSerialized(main, "m_FingerGestures", Child<FingerGestures>(root, "FingerGestures"));
+        var gestures = Child<FingerGestures>(root, "FingerGestures");
+        gestures.gameObject.AddComponent<GameGestureListener>();
+        SetSerialized(main, "m_FingerGestures", gestures);
         SetSerialized(main, "m_Interstitial", Child<CCInterstitialControl>(root, "Interstitial"));
         root.SetActive(true);
         return root;

@@ -132,4 +132,47 @@ public class DressTests : GameTest
         Assert.Null(Wearer.GetDressObject(DressCategory.Dress));
         Assert.True(Wearer.GetDressItem(DressCategory.Bottom) == DressData.GetBasicDressData(DressType.Girl)[3]);
     }
+
+    private static void Turn(float dx)
+    {
+        Vector2 finger = new Vector2(500, 400);
+        FingerGestures.PlayDrag(ContinuousGesturePhase.Started, finger, new Vector2(dx, 0));
+        Frames(1);
+        FingerGestures.PlayDrag(ContinuousGesturePhase.Updated, finger + new Vector2(dx, 0), new Vector2(dx, 0));
+        Frames(1);
+        FingerGestures.PlayDrag(ContinuousGesturePhase.Ended, finger + new Vector2(dx, 0), Vector2.zero);
+        Frames(1);
+    }
+
+    private static void Zoom(float delta)
+    {
+        FingerGestures.PlayPinch(ContinuousGesturePhase.Started, delta);
+        Frames(1);
+        FingerGestures.PlayPinch(ContinuousGesturePhase.Updated, delta);
+        Frames(1);
+        FingerGestures.PlayPinch(ContinuousGesturePhase.Ended, 0);
+        Frames(30);
+    }
+
+    [Fact]
+    public void GesturesPlayedOnTheScreenTurnAndZoomTheBrideOnlyWhileTheyAreOn()
+    {
+        Open(DressType.Girl);
+        Transform bride = Object.FindObjectOfType<CCCharacterControl>().transform;
+        Transform camera = Camera.main.transform;
+        float before = bride.eulerAngles.y;
+        Vector3 far = camera.position;
+
+        Turn(-100);
+        Zoom(500);
+        Assert.Equal((before + 30) % 360, bride.eulerAngles.y, 1);
+        Vector3 near = camera.position;
+        Assert.NotEqual(far, near);
+
+        Get<GameMainController>().SetFingerEnable(false);
+        Turn(-100);
+        Zoom(-500);
+        Assert.Equal((before + 30) % 360, bride.eulerAngles.y, 1);
+        Assert.Equal(near, camera.position);
+    }
 }

@@ -89,18 +89,18 @@ public class SpaTests : GameTest
     /// </summary>
     private void Stroke(IEnumerable<Vector2> uvs, int framesAtEach = 1)
     {
-        DragGestureSignal drag = Get<DragGestureSignal>();
-        BeautyKit.Pointer(GameMainController.UICamera.WorldToScreenPoint(m_Nozzle.transform.position));
-        drag.Dispatch(new DragGesture { Phase = ContinuousGesturePhase.Started });
+        Vector2 finger = GameMainController.UICamera.WorldToScreenPoint(m_Nozzle.transform.position);
+        FingerGestures.PlayDrag(ContinuousGesturePhase.Started, finger, Vector2.zero);
         foreach (Vector2 uv in uvs)
         {
             for (int i = 0; i < framesAtEach; i++)
             {
-                drag.Dispatch(new DragGesture { Phase = ContinuousGesturePhase.Updated, Position = OnFace(uv) });
+                FingerGestures.PlayDrag(ContinuousGesturePhase.Updated, OnFace(uv), OnFace(uv) - finger);
+                finger = OnFace(uv);
                 Frames(1);
             }
         }
-        drag.Dispatch(new DragGesture { Phase = ContinuousGesturePhase.Finished });
+        FingerGestures.PlayDrag(ContinuousGesturePhase.Finished, finger, Vector2.zero);
         Frames(30);
     }
 
