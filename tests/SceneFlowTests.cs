@@ -136,6 +136,26 @@ public class SceneFlowTests : GameTest
     }
 
     [Fact]
+    public void AFingerDownOnTheFallenStarsSendsThemToTheBar()
+    {
+        SceneKit.Enter(GameSceneID.HairSalon, GameSceneID.Map);
+        Camera camera = new GameObject("UICamera").AddComponent<Camera>();
+        camera.gameObject.tag = "UICamera";
+        camera.transform.position = new Vector3(0, 0, -100);
+        GameProcessBarManager bar = Bar();
+        Resources.Load<GameObject>("processbar_movestar").transform.Find("star").gameObject.AddComponent<SphereCollider>().radius = 20;
+        GameSignal.Instance.ProcessBarAdd(30);
+        Frames(60);
+
+        foreach (GameMoveStar star in UnityEngine.Object.FindObjectsOfType<GameMoveStar>())
+        {
+            FingerGestures.PlayDown(camera.WorldToScreenPoint(star.transform.position));
+        }
+        Frames(60);
+        Assert.Equal(30, bar.StatusValue);
+    }
+
+    [Fact]
     public void StoryTalkShowsEveryLineInOrderAndFinishesOnce()
     {
         SceneKit.TalkPrefabs("left_002", "right_001");
