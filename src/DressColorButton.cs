@@ -104,12 +104,12 @@ public class DressColorButton : CCButton
     }
 
     /// <summary>
-    /// Dispatches the category change first, then puts the item on the main character.
+    /// Dispatches the category change first, then puts the item on the character being dressed.
     /// </summary>
     public void AddDress()
     {
         dressChange.Dispatch(dressItemData.category);
-        m_MainDress.MainCharacter.Dress.AddDress(dressItemData);
+        m_MainDress.TargetCharacter.Dress.AddDress(dressItemData);
     }
 
     //根据不同的衣服资料可以 让色盘取得对应的色盘图片

@@ -77,7 +77,7 @@ public class DressColorControl : GameView
         button.SetSelected();
         button.AddDress();
 
-        m_CharacterManager.SaveCharacterDress(m_CharacterManager.MainCharacter);
+        m_CharacterManager.SaveCharacterDress(m_CharacterManager.TargetCharacter);
     }
     #endregion
 

@@ -168,6 +168,7 @@ public class DressSceneManager : CCSceneBase
                 CCFlurry.Count("First_Time_Flow_Reached_GirlDressup");
             }
 		}
+		m_CharacterManager.TargetCharacter = m_CharacterControl;
 		
 		
 		m_MainCamera = Camera.main.transform;

@@ -104,6 +104,26 @@ public class DressTests : GameTest
     }
 
     [Fact]
+    public void GroomsPaletteRecoloursAndSavesTheGroomAndLeavesTheHiddenBride()
+    {
+        Open(DressType.Boy);
+        CCDressItemData suit = new CCDressItemData(DressType.Boy, DressCategory.Suit, 3, 1);
+        CCDressItemData recoloured = new CCDressItemData(DressType.Boy, DressCategory.Suit, 3, 3);
+        SceneKit.DressItem(suit);
+        Pick(suit);
+        CCCharacterManager characters = Get<CCCharacterManager>();
+        string brideWears = string.Join(";", characters.MainCharacter.Dress.GetDressData());
+        string brideRecord = string.Join(";", characters.GetDressData(GameCharacterID.Girl));
+
+        m_Palette.transform.Find("colour3").GetComponent<DressColorButton>().OnPointerClick(null);
+
+        Assert.True(Wearer.GetDressItem(DressCategory.Suit) == recoloured);
+        Assert.Contains(recoloured, characters.GetDressData(GameCharacterID.Boy));
+        Assert.Equal(brideWears, string.Join(";", characters.MainCharacter.Dress.GetDressData()));
+        Assert.Equal(brideRecord, string.Join(";", characters.GetDressData(GameCharacterID.Girl)));
+    }
+
+    [Fact]
     public void PickingTheWornItemAgainPutsTheBasicOneBackWithoutMoreStars()
     {
         Open(DressType.Girl);
