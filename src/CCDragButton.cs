@@ -204,5 +204,12 @@ public class CCDragButton : GameView, IPointerDownHandler, IPointerUpHandler, IP
 		base.OnDisable();
         if (m_CurDrag == this)
             m_CurDrag = null;
+        if (InDrag || InMoveBack)
+        {
+            InDrag = false;
+            InMoveBack = false;
+            transform.localPosition = startLocalPos;
+            m_MainCtrl.SetTouchEnable(true);
+        }
 	}
 };
