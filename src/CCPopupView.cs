@@ -131,7 +131,7 @@ public class CCPopupView : CCGameView
         if (AnimationEnable)
         {
             float hideTime = Hide();
-            yield return new WaitForSeconds(hideTime);
+            yield return new CCWait(hideTime);
         }
 
         _view.Close();
