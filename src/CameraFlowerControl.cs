@@ -35,7 +35,7 @@ public class CameraFlowerControl : MonoBehaviour
         else
             ani.Play(aniName);
 
-        float length = CCTool.GetAnimLength(gameObject, ani.clip.name);
+        float length = CCTool.GetAnimLength(gameObject, aniName == string.Empty ? ani.clip.name : aniName);
 
         float time = Time.time;
         while (true) 
