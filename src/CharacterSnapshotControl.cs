@@ -248,7 +248,9 @@ public static class CharacterSnapshotControl
     public static void ShotHairSalonScene()
     {
         string pPath = WeddingBookSnapPath(GameSceneID.HairSalon, SnapShotPathModel.Write);
-        ShotByRatio(Camera.main, pPath, 130f / 180f);
+        Camera tCamera = ShotCamera(Vector3.zero, Vector3.zero);
+        tCamera.CopyFrom(Camera.main);
+        ShotByRatio(tCamera, pPath, 130f / 180f);
     }
 
     public static void ShotGownDesignDress(string pPath)

@@ -49,6 +49,17 @@ namespace UnityEngine
         public int cullingMask { get; set; }
         public RenderTexture targetTexture { get; set; }
 
+        // Takes the other camera's settings, its place and its layer.
+        public void CopyFrom(Camera other)
+        {
+            backgroundColor = other.backgroundColor;
+            cullingMask = other.cullingMask;
+            targetTexture = other.targetTexture;
+            transform.position = other.transform.position;
+            transform.rotation = other.transform.rotation;
+            gameObject.layer = other.gameObject.layer;
+        }
+
         // Leaves the background colour as the content of the target texture, or of the screen.
         public void Render()
         {
