@@ -42,15 +42,18 @@ public class DailySceneLockData
         // the popup is still allowed.
         if (string.IsNullOrEmpty(time))
         {
-            // Saved with "G" and read back with DateTime.Parse, both under the current culture, to
-            // whole seconds. Parse throws on a string it cannot read.
+            // Saved with "G" and read back with DateTime.TryParse, both under the current culture,
+            // to whole seconds. A string it cannot read counts as this first-run time.
             string nowTime = DateTime.Now.AddHours(-1).ToString("G");
             GameMainController.Record.SetData("Personal_LockTime", nowTime);
             GameMainController.Record.SetData("Personal_LockTime_Showed", false);
             time = nowTime;
             m_PopShowed = false;
         }
-        m_UnlockTime = DateTime.Parse(time);
+        if (!DateTime.TryParse(time, out m_UnlockTime))
+        {
+            m_UnlockTime = DateTime.Now.AddHours(-1);
+        }
     }
 
     public DateTime GetTime()
