@@ -126,9 +126,9 @@ public class GameAgeGateManagerView : CCPopupView
             cloneObj.GetComponent<RectTransform>().SetHeight(itemSizeY);
             ageGateItemList.Add(cloneObj);
             int targetAge = i;
-            // Item n sits (showAge - n) item heights above the centre. With showAge 26, the 26th
-            // item lands at y 0, the "--" slot.
-            cloneObj.transform.localPosition = Vector3.up * itemSizeY * (showAge - ageGateItemList.Count);
+            // Item n sits (showAge - minAge - n + 1) item heights above the centre, so the item
+            // for showAge lands at y 0, the "--" slot.
+            cloneObj.transform.localPosition = Vector3.up * itemSizeY * (showAge - minAge - ageGateItemList.Count + 1);
             CheckoutItemPos(cloneObj);
             Text cloneText = cloneObj.GetComponentInChildren<Text>();
             cloneText.text = targetAge.ToString();
