@@ -279,6 +279,8 @@ public class GameHairSalonScenceManager : CCSceneBase
 		HairSalonData.Instance.hairParticle = null;
 		mirRT.Release();
 
+		m_CharacterManager.MainCharacter.Dress.SetObjectEnable(DressCategory.Veil, true);
+		m_CharacterManager.MainCharacter.Dress.SetObjectEnable(DressCategory.Crown, true);
 		m_CharacterManager.MainCharacter.Dress.SetObjectEnable(DressCategory.HairBack, true);
 		m_CharacterManager.MainCharacter.Dress.SetObjectEnable(DressCategory.HairFront, true);
 		m_CharacterManager.MainCharacter.Dress.SetObjectEnable(DressCategory.HeadDress, true);

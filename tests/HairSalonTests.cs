@@ -17,6 +17,13 @@ public class HairSalonTests : GameTest
     private void OpenScene()
     {
         SceneKit.RegisterCharacters();
+        Get<CCCharacterManager>().InitMainCharacter();
+        foreach (DressCategory part in new[] { DressCategory.Veil, DressCategory.Crown })
+        {
+            CCDressItemData worn = new CCDressItemData(DressType.Girl, part, 1);
+            SceneKit.DressItem(worn);
+            Get<CCCharacterManager>().MainCharacter.Dress.AddDress(worn);
+        }
         for (int i = 1; i <= 8; i++)
         {
             foreach (DressCategory part in new[] { DressCategory.HairFront, DressCategory.HairBack })
@@ -224,6 +231,9 @@ public class HairSalonTests : GameTest
         Frames(400);
         Assert.True(m_Next.gameObject.activeSelf);
         Assert.Equal(GameSceneID.PartyEntrance, BeautyKit.Next(m_Next));
+        Frames(120);
+        CCCharacterDress bride = Get<CCCharacterManager>().MainCharacter.Dress;
+        Assert.True(bride.GetDressObject(DressCategory.Veil).activeSelf && bride.GetDressObject(DressCategory.Crown).activeSelf);
     }
 
     [Fact]
