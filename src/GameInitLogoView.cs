@@ -63,10 +63,14 @@ public class GameInitLogoView : GameView
                 case SystemLanguage.English:
                     language = GameLanguage.English;
                     break;
-                // SystemLanguage.Chinese maps to Simplified, so on other platforms only a specific
-                // Traditional value would be missed here.
+                // SystemLanguage.Chinese maps to Simplified; the specific Simplified and
+                // Traditional values map to their own languages.
                 case SystemLanguage.Chinese:
+                case SystemLanguage.ChineseSimplified:
                     language = GameLanguage.ChineseSimplified;
+                    break;
+                case SystemLanguage.ChineseTraditional:
+                    language = GameLanguage.ChineseTraditional;
                     break;
                 case SystemLanguage.Japanese:
                     language = GameLanguage.Japanese;

@@ -9,6 +9,8 @@ namespace UnityEngine
         Japanese = 22,
         Korean = 23,
         Russian = 30,
+        ChineseSimplified = 40,
+        ChineseTraditional = 41,
         Unknown = 42,
     }
 }
