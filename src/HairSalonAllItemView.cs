@@ -71,7 +71,7 @@ public class HairSalonAllItemView : GameView
             default:
                 break;
         }
-        // The mask blocks input during the tween; onShowEndHandler or onCurlerReady lifts it.
+        // The mask blocks input during the tween; onShowEndHandler, onCurlerReady or SetDrag lifts it.
         m_Mask.gameObject.SetActive(true);
     }
 
@@ -176,5 +176,6 @@ public class HairSalonAllItemView : GameView
     private void SetDrag()
     {
         HairSalonData.Instance.canDrag = true;
+        m_Mask.gameObject.SetActive(false);
     }
 }
