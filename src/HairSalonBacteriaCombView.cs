@@ -73,11 +73,10 @@ public class HairSalonBacteriaCombView : HairSalonBaseItem
         {
             return;
         }
-        // One-sided checks: any comb position left of or below the trigger plus 50 counts, not
-        // only points near it.
-        if (paoWaterParent.position.x - Trigger.position.x < 50)
+        // Two-sided checks: only comb positions within 50 of the trigger on both axes count.
+        if (Mathf.Abs(paoWaterParent.position.x - Trigger.position.x) < 50)
         {
-            if (paoWaterParent.position.y -Trigger.position.y < 50)
+            if (Mathf.Abs(paoWaterParent.position.y -Trigger.position.y) < 50)
             {
                 // Time only builds while the pointer moves, since this runs on drag-move events.
                 showBugtime += Time.deltaTime;
