@@ -27,6 +27,19 @@ public class HairSalonMirrorController : MonoBehaviour
 
 	void OnDestroy()
 	{
+		if(ca != null && ca.targetTexture == rt)
+		{
+			ca.targetTexture = null;
+		}
+		if(rt != null)
+		{
+			rt.Release();
+			Destroy(rt);
+		}
+		if(ma != null)
+		{
+			Destroy(ma);
+		}
 		rt = null;
 		ma = null;
 	}
