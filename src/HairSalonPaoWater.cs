@@ -96,11 +96,11 @@ public class HairSalonPaoWater : GameView
 			return;
 		}
 
-		// Offsets are signed, not absolute, so any trigger to the right of or above the spot
+		// Offsets are absolute, so only a trigger near the spot on both axes
 		// passes.
-		if(this.rect.position.x-trigger.position.x<0.4f)
+		if(Mathf.Abs(this.rect.position.x-trigger.position.x)<0.4f)
 		{
-			if(this.rect.position.y-trigger.position.y<0.4f)
+			if(Mathf.Abs(this.rect.position.y-trigger.position.y)<0.4f)
 			{
 				clearPaotime += Time.deltaTime;
 				if(clearPaotime >= clearPaoNeedTime)
@@ -110,7 +110,7 @@ public class HairSalonPaoWater : GameView
 					// Reuses showPaoComplete with the parameter 1, so this fade also sends a
 					// show-foam signal with isShow true.
 					LeanTween.alpha(paoRect,0f,1f).setOnComplete(showPaoComplete).setOnCompleteParam(1);
-					LeanTween.alpha(waterRect,0f,1f).onComplete = showWaterComplete;
+					LeanTween.alpha(waterRect,1f,1f).onComplete = showWaterComplete;
 				}
 			}
 		}
@@ -131,7 +131,7 @@ public class HairSalonPaoWater : GameView
 		}
 		
 		// Needs 0.8 s of hovering; the shake runs only while the trigger stays inside.
-		if(this.rect.position.x-trigger.position.x<0.25f && this.rect.position.y-trigger.position.y<0.25f)
+		if(Mathf.Abs(this.rect.position.x-trigger.position.x)<0.25f && Mathf.Abs(this.rect.position.y-trigger.position.y)<0.25f)
 		{
 			clearWatertime += Time.deltaTime;
 			if(!waterInShake)

@@ -102,7 +102,7 @@ public class HairSalonTests : GameTest
     /// </summary>
     private void Tools()
     {
-        RectTransform spots = SceneKit.Child<RectTransform>(m_Panel.gameObject, "pao");
+        RectTransform spots = SceneKit.Child<RectTransform>(m_Panel.transform.parent.gameObject, "pao");
         foreach (Vector3 position in new[] { Pao1, Pao2 })
         {
             HairSalonPaoWater pao = SceneKit.Child<HairSalonPaoWater>(spots.gameObject, "pao");
@@ -212,6 +212,7 @@ public class HairSalonTests : GameTest
         Assert.True(m_Panel.showerRect.gameObject.activeSelf);
         Use<HairSalonShowerView>(Hold(12, Pao1, Pao2));
         Assert.True(m_Panel.direrRect.gameObject.activeSelf);
+        Assert.All(Object.FindObjectsOfType<HairSalonPaoWater>(), spot => Assert.Equal(1f, spot.water.color.a));
         Use<HairSalonDirerView>(Hold(30, Pao1, Pao2));
         Assert.True(m_Panel.curlerRect.gameObject.activeSelf);
         Use<HairSalonCurlerView>(Screen(-0.01f, 1f));
