@@ -505,6 +505,7 @@ public class MapSceneManager : CCSceneBase
             {
                 m_MapDragControl.SetMoveEnable(true);
                 m_FirstProcessMask.SetActive(false);
+                GameMainController.Record.SetGuideFinished("guide_map_story_006");
             });
         }
         m_GuideKey = string.Empty;
