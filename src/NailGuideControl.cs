@@ -7,6 +7,7 @@ public class NailGuideControl : MonoBehaviour
     private List<CCGuideCircle> m_RingGuide;
     private List<CCGuideCircle> m_ShapeGuide;
     public CCGuideCircle m_AccessoryGuide;
+    private bool m_AccessoryOffsetApplied;
 
     private NailColliderControl m_ColliderControl;
 
@@ -31,8 +32,10 @@ public class NailGuideControl : MonoBehaviour
 
     private void InitRingGuide()
     {
-        // A fresh list is built on each call without clearing the old one, so every ShowGuide call
+        // Any previous guides are destroyed before a fresh list is built, so every ShowGuide call
         // for Ring instantiates a new set of guides.
+        if (m_RingGuide != null)
+            foreach (var old in m_RingGuide) Destroy(old.gameObject);
         m_RingGuide = new List<CCGuideCircle>();
 
         List<NailItemTag> ringList = m_ColliderControl.GetColliderList(NailCategory.Ring);
@@ -46,6 +49,8 @@ public class NailGuideControl : MonoBehaviour
 
     private void InitShapeGuide()
     {
+        if (m_ShapeGuide != null)
+            foreach (var old in m_ShapeGuide) Destroy(old.gameObject);
         m_ShapeGuide = new List<CCGuideCircle>();
 
         List<NailItemTag> tagList = m_ColliderControl.GetColliderList(NailCategory.Shape);
@@ -106,14 +111,16 @@ public class NailGuideControl : MonoBehaviour
         // Assumes at least one accessory collider exists; an empty list throws here.
         Vector3 position = m_ColliderControl.GetColliderList(NailCategory.Accessory)[0].transform.position;
         m_AccessoryGuide.SetTipPosition(CCTool.GetSceneToUIWorldPos(position), GuideArrowType.Up);
+        m_AccessoryOffsetApplied = false;
     }
 
     public void ShowAccessoryGuide()
     {
         if (m_AccessoryGuide == null) { return; }
         m_AccessoryGuide.ShowTip(0);
-        // Every call shifts the arrow by another (6, 22), so repeated shows keep moving it
-        // further.
+        // The arrow is shifted by (6, 22) once, on the first show after InitAccessoryPosition.
+        if (m_AccessoryOffsetApplied) { return; }
+        m_AccessoryOffsetApplied = true;
         m_AccessoryGuide.transform.AddLocal(new Vector3(6, 22, 0));
     }
 
