@@ -207,7 +207,10 @@ public class PartyCharacterScoreControl : GameView
         NeedAddStatusValue += allStarProfit;
 
         if (NeedAddStatusValue <= 0)
+        {
+            IsPlayStar = false;
             yield break;
+        }
 
         IsPlayStar = true;
 
