@@ -169,13 +169,14 @@ public class PartyEntranceTransportControl : GameView
         m_CharactrolGirl.Animation.PlayAnimation(m_GameData.CA_Entrance_06);
         yield return m_CameraAnimaitons[4].Play();
 
-        // Runs twice, so two talk guides are created, each of which enters the party scene when
-        // finished.
+        // Runs twice; the talk guide, which enters the party scene when finished, is created only
+        // on the last pass.
         for (int i = 0; i < 2; i++)
         {
             m_CharactrolBoy.Animation.PlayAnimation(m_GameData.CA_Entrance_Boy_07);
             m_CharactrolGirl.Animation.PlayAnimation(m_GameData.CA_Entrance_Girl_07);
             yield return StartCoroutine(m_CameraAnimaitons[5].Play());
+            if (i < 1) continue;
 
             TalkGuideControl m_Talk = TalkGuideControl.Create();
             m_Talk.PlayTalk("guide_party_entrance_03");

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using TabTale.Publishing;
@@ -254,6 +255,37 @@ public class EntranceTests : GameTest
         Frames(30);
         Assert.Null(ShootKit.Popup("entrance_shoot"));
         Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void ArrivalEndsWithOneTalkThatLeadsToTheParty()
+    {
+        BuildScene();
+        SceneKit.TalkPrefabs("right_003");
+        foreach (CameraFlowerControl move in m_Root.GetComponentsInChildren<CameraFlowerControl>(true))
+        {
+            move.GetComponent<Animation>().clip.length = 1f;
+        }
+        StarData.Instance.CurStar = StarData.Instance.NeedStarCount;
+        OpenScene();
+        SceneKit.Click(Transport(TransportType.Car));
+
+        // The player reads the vote's talk; the closing talks are counted as they show.
+        TalkItemData closing = StoryData.Instance.GetStory(StoryData.guide_party_entrance_03)[0];
+        int most = 0;
+        for (int i = 0; i < 60; i++)
+        {
+            Frames(10);
+            TalkGuideControl[] talks = UnityEngine.Object.FindObjectsOfType<TalkGuideControl>();
+            int closings = talks.Count(t => SceneKit.Get<List<TalkItemData>>(t, "m_Datas")[0] == closing);
+            most = Math.Max(most, closings);
+            if (closings == 0)
+            {
+                Array.ForEach(talks, t => SceneKit.Click(t.transform.Find("Next").GetComponent<CCButton>()));
+            }
+        }
+
+        Assert.Equal(1, most);
     }
 
     [Fact]
