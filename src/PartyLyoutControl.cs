@@ -167,6 +167,9 @@ public class PartyLyoutControl : GameView
 			// ends.
 			CCAction.MoveLocalY(m_ScrollItem.GridGroup.gameObject, -768, 0.3f, LeanTweenType.linear);
 			yield return new WaitForSeconds(0.3f);
+			if(needGuide){
+				GameMainController.Guide.transform.SetParent(transform);
+			}
 			m_ScrollItem.Clear();
 			yield return new WaitForEndOfFrame();
 		}
