@@ -276,8 +276,8 @@ public class PartyVoteControl : GameView
             }
         }
 
-        // RandomByWeight picks index 0 with weight 100 - percentage, so returning "== 0" gives
-        // roughly (100 - percentage)% odds.
-        return CCRandom.RandomByWeight(new int[] { 100 - percentage, percentage }) == 0;
+        // RandomByWeight picks index 1 with weight percentage, so returning "== 1" gives
+        // roughly percentage% odds.
+        return CCRandom.RandomByWeight(new int[] { 100 - percentage, percentage }) == 1;
     }
 }
