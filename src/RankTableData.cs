@@ -10,7 +10,7 @@ using UnityEngine;
 public class RankTableData
 {
     // key 界面排名，value表格数据
-    public Dictionary<int, List<RecordVideoData>> m_RankData;
+    public Dictionary<int, List<RecordVideoData>> m_RankData = new Dictionary<int, List<RecordVideoData>>();
 
     //界面上100条排行数据
     public List<RecordVideoData> m_AllData;
