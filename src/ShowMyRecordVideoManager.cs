@@ -256,11 +256,10 @@ public class ShowMyRecordVideoManager : GameView, TabTale.IBackButtonListener
 						// 取得角色数据
 						if(index * 2 + 1 >= recordVideoData.crewCharacterData.Count)
 						{
-								// This return leaves the whole method, not just the loop, so when
-								// there are fewer crew entries than positions the dimming and both
-								// lead characters are skipped, and mainGirlCharacter stays null
-								// for the dance loop.
-								return;
+								// This break leaves only the loop, so when there are fewer crew
+								// entries than positions the dimming and both lead characters
+								// are still set up.
+								break;
 						}
 						Transform pTrans = new GameObject("crews_").transform;
 						pTrans.position = pos;
@@ -336,8 +335,11 @@ public class ShowMyRecordVideoManager : GameView, TabTale.IBackButtonListener
 				Renderer[] allRenderers = this.environmentParent.GetComponentsInChildren<Renderer>();
 		
 				// curSceneLight is only set when a scene model name contains "dance_light";
-				// without one this line throws.
-				curSceneLight.SetActive(false);
+				// without one it is skipped.
+				if(curSceneLight != null)
+				{
+						curSceneLight.SetActive(false);
+				}
 
 				foreach(Renderer render in allRenderers)
 				{
@@ -360,7 +362,10 @@ public class ShowMyRecordVideoManager : GameView, TabTale.IBackButtonListener
 						}
 						render.materials = allMaterial;
 				}
-				curSceneLight.SetActive(true);
+				if(curSceneLight != null)
+				{
+						curSceneLight.SetActive(true);
+				}
 		}
 		
 		private void InitSceneModels()
@@ -590,6 +595,7 @@ public class ShowMyRecordVideoManager : GameView, TabTale.IBackButtonListener
 				{
 						StopCoroutine(playDanceCoro);
 				}
+				StopCoroutine("StartPlayDanceEffect");
 				playDanceCoro = StartCoroutine(StartPlayDance());
 		}
 		/// <summary>
