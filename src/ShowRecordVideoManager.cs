@@ -499,7 +499,7 @@ public class ShowRecordVideoManager : GameView, IBackButtonListener
         {
             if (index * 2 + 1 >= recordVideoData.crewCharacterData.Count)
             {
-                return;
+                break;
             }
 
             Transform pTrans = new GameObject("crews_").transform;
@@ -571,7 +571,10 @@ public class ShowRecordVideoManager : GameView, IBackButtonListener
 
         Renderer[] renderers = environmentParent.GetComponentsInChildren<Renderer>();
 
-        curSceneLight.gameObject.SetActive(false);//关灯
+        if (curSceneLight != null)
+        {
+            curSceneLight.gameObject.SetActive(false);//关灯
+        }
 
         foreach (Renderer render in renderers)
         {
@@ -595,7 +598,10 @@ public class ShowRecordVideoManager : GameView, IBackButtonListener
             render.materials = materials;
         }
 
-        curSceneLight.gameObject.SetActive(true);
+        if (curSceneLight != null)
+        {
+            curSceneLight.gameObject.SetActive(true);
+        }
     }
 
     /// <summary>
@@ -848,10 +854,10 @@ public class ShowRecordVideoManager : GameView, IBackButtonListener
 
 
         #region bigAnim
-        // Plays the first three dance indices in turn. animIndexList must hold at least three
-        // entries. For each one, the loop waits until the main girl enters the "Blend Tree" state
+        // Plays up to the first three dance indices in turn. For each one, the loop waits until
+        // the main girl enters the "Blend Tree" state
         // and then leaves it, so each dance plays through once before the next trigger.
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < 3 && i < animIndexList.Count; i++)
         {
             if (animIndexList[i] < 0)
             {
