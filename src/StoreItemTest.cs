@@ -238,7 +238,7 @@ public class StoreItemTest : CCPopupView
                 price.text = GameLocalization.Get("txt_store_product_unlocked");
             }
             // A bought NoAds item moves its name to the fixed local position (0, 3.6, 0).
-            if (ProductID == GameProductID.NoAds)
+            if (ProductID == GameProductID.NoAds && Name != null)
             {
                 Name.transform.localPosition = new Vector3(0.0f, 3.6f, 0.0f);
             }
@@ -259,7 +259,7 @@ public class StoreItemTest : CCPopupView
                 if (Name != null)
                 {
                     Name.text = GameLocalization.Get("txt_store_no_ads");
-                    price.gameObject.SetActive(false);
+                    price.gameObject.SetActive(true);
                 }
 
             }
