@@ -233,7 +233,7 @@ namespace TabTale.Zenmenia
             // Writes this slot's state into the shared arrays; a locked or not yet filled slot is
             // stored as -1 so it never counts as a placed move.
             gameData.designDanceDataArray[targetIndex] = isLocked || !isInit ? -1 : targetAnimIndex;
-            gameData.designDanceAdvancedArray[targetIndex] = false;
+            gameData.designDanceAdvancedArray[targetIndex] = isLocked || !isInit ? false : gameData.designDanceAdvancedArray[targetIndex];
             gameData.danceListItemPosArray[targetIndex] = this.transform;
 
             // Only unlocked slots are listed as available; the list decides when the design counts
@@ -313,6 +313,7 @@ namespace TabTale.Zenmenia
             if (targetAnimIndex < 0 || pTexture == null)
             {
                 gameData.designDanceDataArray[pTargetIndex] = -1;
+                targetAnimIndex = -1;
                 GetComponent<Image>().sprite = null;
                 GetComponent<Image>().color = Color.clear;
                 selectEffectObj.SetActive(false);
