@@ -90,6 +90,8 @@ public class TalkGuideControl : CCGameView
 	public void PlayTalk(string storykey)
 	{
         m_NextButton.SetActive(true);
+		m_Index = 0;
+		m_Finished = false;
 		m_Datas = StoryData.Instance.GetStory(storykey);
 		PlayNext();
 	}
@@ -97,6 +99,8 @@ public class TalkGuideControl : CCGameView
 	public void PlayTalk(string storykey, Action finishedAction)
     {
         m_NextButton.SetActive(true);
+		m_Index = 0;
+		m_Finished = false;
 		m_Datas = StoryData.Instance.GetStory(storykey);
 		// Replaces any earlier onFinished; a null action is allowed and skipped.
 		onFinished = finishedAction;
