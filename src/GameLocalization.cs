@@ -44,7 +44,10 @@ public static class GameLocalization
         switch (Application.systemLanguage)
         {
             case SystemLanguage.Chinese:
+            case SystemLanguage.ChineseSimplified:
                 return GameLanguage.ChineseSimplified;
+            case SystemLanguage.ChineseTraditional:
+                return GameLanguage.ChineseTraditional;
             case SystemLanguage.Japanese:
                 return GameLanguage.Japanese;
             case SystemLanguage.Korean:
