@@ -1,37 +1,59 @@
-using System;
+using UnityEngine;
 using System.Collections.Generic;
-using System.Linq;
+using TabTale.Zenmenia;
 
 /// <summary>
-/// 进度条数据类
+/// Per-scene progress: completed items and two score values that are reset together.
 /// </summary>
-public class SceneProcessData<T>
+public class SceneProcessData
 {
-    private List<T> m_FinishedData;
+    public GameSceneID sceneID;
 
-    public SceneProcessData()
+    private List<GameItemID> m_CompletedItems = new List<GameItemID>();
+    public SceneProcessData(GameSceneID pID)
     {
-        m_FinishedData = new List<T>();
+        this.sceneID = pID;
     }
 
-    public void AddFinished(T category)
+    public int SceneValue { get; set; }
+
+    public int SceneValue_Unpick { get; set; }
+
+    /// <summary>
+    /// Reads the count for the current scene from GameData, not for sceneID.
+    /// </summary>
+    public int CompleteTime 
     {
-        if (!m_FinishedData.Contains(category))
+        get
         {
-            m_FinishedData.Add(category);
+            return SceneCountData.Instance.Get(TabTale.Zenmenia.GameData.Instance.CurSceneID);
         }
     }
 
-    public int GetFinishedCount()
+    /// <summary>
+    /// Duplicates are ignored, so each item counts once.
+    /// </summary>
+    public void AddItem(GameItemID ID)
     {
-        return m_FinishedData.Count;
+        if (!m_CompletedItems.Contains(ID))
+        {
+            m_CompletedItems.Add(ID);
+        }
+
     }
 
-    public float GetFinishedScore(int MaxCount)
+    public bool IsItemCompleted(GameItemID ID)
     {
-        // Returns 0 when the maximum is zero, which avoids dividing by zero.
-        if (MaxCount == 0) return 0;
-        return (float)m_FinishedData.Count / (float)MaxCount;
+        return m_CompletedItems.Contains(ID);
     }
 
+    /// <summary>
+    /// Resets items and both scores, but sceneID stays unchanged.
+    /// </summary>
+    public void Clear()
+    {
+        m_CompletedItems.Clear();
+        this.SceneValue_Unpick = 0;
+        this.SceneValue = 0;
+    }
 }
