@@ -31,9 +31,9 @@ public class GameObjectState
 		if (m_target == null)
 			return;
 
+		m_target.parent = parent;
 		m_target.position = position;
 		m_target.rotation = rotation;
 		m_target.localScale = scale;
-		m_target.parent = parent;
 	}
 }

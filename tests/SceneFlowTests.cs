@@ -265,4 +265,23 @@ public class SceneFlowTests : GameTest
         Assert.Null(AgeGate());
         Assert.Equal(26, Get<GameRecordStateModel>().GetInt("GameAgeKey"));
     }
+
+    [Fact]
+    public void ASavedStateComesBackWithItsParentAndScaleAfterAMoveUnderAScaledParent()
+    {
+        Transform home = new GameObject("home").transform;
+        Transform big = new GameObject("big").transform;
+        big.localScale = Vector3.one * 2f;
+        Transform target = new GameObject("target").transform;
+        target.parent = home;
+        target.localScale = Vector3.one * 0.5f;
+        GameObjectState state = new GameObjectState();
+        state.Save(target);
+
+        target.parent = big;
+        state.Load();
+
+        Assert.Same(home, target.parent);
+        Assert.Equal(Vector3.one * 0.5f, target.localScale);
+    }
 }
